@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AmbulanceCameEvent : GameEvent
+{
+    public Transform AmbulanceTransform { get; set; }
+}

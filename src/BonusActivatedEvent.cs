@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BonusActivatedEvent : GameEvent
+{
+    public BonusController CurrentBonusController { get; set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BonusDeactivatedEvent : GameEvent
+{
+    public BonusController CurrentBonusController { get; set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BonusEndingEvent : GameEvent
+{
+    public BonusController CurrentBonusController { get; set; }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Car service.
+/// </summary>
+public class CarService : IWService<CarService, ICarManager>
+{
+}

@@ -1,0 +1,6 @@
+public class ConsumableItemsService : IWService<ConsumableItemsService, IConsumableItemsManager>
+{
+
+
+
+}

@@ -1,0 +1,6 @@
+public class CustomersService : IWService<CustomersService, CustomersManager>
+{
+
+
+
+}

@@ -1,0 +1,3 @@
+public class DataStorageService : IWService<DataStorageService, DataStorage>
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameSessionStartEvent : GameEvent
+{
+	public GameSessionController GameSessionController { get; set; }
+}

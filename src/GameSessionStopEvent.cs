@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameSessionStopEvent : GameEvent
+{
+	public GameSessionController GameSessionController { get; set; }
+}

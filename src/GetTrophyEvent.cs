@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GetTrophyEvent : GameEvent
+{
+    public Trophy CurrentTrophy { get; set; }
+}

@@ -1,0 +1,6 @@
+public class GiftsService  : IWService<GiftsService, GiftsManager>
+{
+
+
+    
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class InitilizationEvent : GameEvent {
+
+  public InitilizationEventType InitilizationEventType {
+    get;
+    set;
+  }
+
+}

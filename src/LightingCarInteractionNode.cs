@@ -1,0 +1,7 @@
+using System;
+using SampleUtils;
+
+[Serializable]
+public class LightingCarInteractionNode : CarInteractionNode
+{
+}

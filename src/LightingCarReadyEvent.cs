@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class LightingCarReadyEvent : GameEvent
+{
+	public RoadObjectController CurrentRoadObjectController { get; set; }
+}

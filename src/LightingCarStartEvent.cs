@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LightingCarStartEvent : GameEvent
+{
+	public RoadObjectController CurrentRoadObjectController { get; set; }
+}

@@ -1,0 +1,3 @@
+public class LocalUserSettignsService : IWService<LocalUserSettignsService, LocalUserSettings>
+{
+}

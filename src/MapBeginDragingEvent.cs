@@ -1,0 +1,8 @@
+using UnityEngine.EventSystems;
+
+public class MapBeginDragingEvent : GameEvent {
+  public PointerEventData EventData {
+    get;
+    set;
+  }
+}

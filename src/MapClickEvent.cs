@@ -1,0 +1,8 @@
+using UnityEngine.EventSystems;
+
+public class MapClickEvent : GameEvent {
+  public PointerEventData EventData {
+    get;
+    set;
+  }
+}

@@ -1,0 +1,8 @@
+using UnityEngine.EventSystems;
+
+public class MapDragingEvent : GameEvent {
+  public PointerEventData EventData {
+    get;
+    set;
+  }
+}

@@ -1,0 +1,4 @@
+public class MapService : IWService<MapService, MapController>
+{
+    
+}

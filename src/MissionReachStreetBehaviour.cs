@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class MissionReachStreetBehaviour : MissionBehaviour 
+{	
+	private GameSession currentGameSession;
+
+	#region implemented abstract members of MissionBehaviour
+
+	public override void StartMission (Mission mission)
+	{
+		base.StartMission (mission);
+		EventDispatcher.Instance.AddListener<UnitCrossStreetEvent> (OnUnitCrossStreetEventHandler, ListnerPriority.Low);
+		EventDispatcher.Instance.AddListener<GameSessionStartEvent> (OnGameSessionStartEventHandler, ListnerPriority.Normal);
+		EventDispatcher.Instance.AddListener<GameSessionStopEvent> (OnGameSessionStopEventHandler, ListnerPriority.Normal);
+	}
+
+	public override void EndMission (Mission mission)
+	{
+		base.EndMission (mission);
+		EventDispatcher.Instance.RemoveListener<UnitCrossStreetEvent> (OnUnitCrossStreetEventHandler, ListnerPriority.Low);
+		EventDispatcher.Instance.RemoveListener<GameSessionStartEvent> (OnGameSessionStartEventHandler, ListnerPriority.Normal);
+		EventDispatcher.Instance.RemoveListener<GameSessionStopEvent> (OnGameSessionStopEventHandler, ListnerPriority.Normal);
+		this.currentGameSession = null;
+	}
+
+	#endregion
+
+	protected virtual void OnUnitCrossStreetEventHandler(UnitCrossStreetEvent unitCrossStreetEvent)
+	{
+		if (!ActiveMission.IsComplete)
+		{
+			ActiveMission.CurrentPoints++;
+			UpdateMission (ActiveMission);
+		}
+	}
+
+	protected virtual void OnGameSessionStopEventHandler(GameSessionStopEvent gameSessionStopEvent)
+	{
+		if (!ActiveMission.IsComplete)
+		{
+			ActiveMission.CurrentPoints = 0;
+			UpdateMission (ActiveMission);
+		}
+	}
+
+	protected virtual void OnGameSessionStartEventHandler(GameSessionStartEvent gameSessionStartEvent)
+	{
+		if (!ActiveMission.IsComplete)
+		{
+			this.currentGameSession = gameSessionStartEvent.GameSessionController.ActiveSession;
+			this.ActiveMission.CurrentPoints = 0;
+			UpdateMission (this.ActiveMission);
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MoveForwardNode : MonoBehaviour 
+{
+	void Start () 
+    {
+	
+	}
+	
+	void Update () 
+    {
+	
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class NSFBAvatar
+{
+	public string Url{
+		get;
+		set;
+	}
+}

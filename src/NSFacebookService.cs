@@ -1,0 +1,4 @@
+public class NSFacebookService : IWService<NSFacebookService, NSFacebookManager>
+{
+	
+}

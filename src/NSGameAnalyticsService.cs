@@ -1,0 +1,4 @@
+public class NSGameAnalyticsService : IWService<NSGameAnalyticsService, NSGameAnalyticsManager>
+{
+	
+}

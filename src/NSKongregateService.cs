@@ -1,0 +1,4 @@
+public class NSKongregateService : IWService<NSKongregateService, NSKongregateManager>
+{
+	
+}

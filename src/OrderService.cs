@@ -1,0 +1,4 @@
+public class OrderService : IWService<OrderService, OrderManager>
+{
+    
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using BehaviourMachine;
+
+public class PizzaDropState : StateBehaviour
+{
+    protected virtual void OnEnable()
+    {
+
+    }
+}

@@ -1,0 +1,3 @@
+public class RegionService : IWService<RegionService, RegionManager>
+{
+}

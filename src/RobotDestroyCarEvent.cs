@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RobotDestroyCarEvent : GameEvent
+{
+	public RoadObjectController TargetCarController { get; set; }
+}

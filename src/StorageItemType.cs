@@ -1,0 +1,4 @@
+public class StorageItemType
+{
+    public const string TaxiItem = "taxi.item";
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Класс модели окна UIConfigWindow.
+/// </summary>
+public class UIConfigWindowModel : IWWindowModel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Класс модели окна UICreditsWindow.
+/// </summary>
+public class UICreditsWindowModel : IWWindowModel
+{
+}

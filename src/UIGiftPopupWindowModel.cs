@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIGiftPopupWindowModel : UIInfoPopupWindowModel {
+
+    public UIGiftPopupWindowModel() {
+    }
+}

@@ -1,0 +1,7 @@
+using System.Xml.Serialization;
+using UnityEngine;
+
+public class UIInfoPopupWindowModel : UIPopupWindowModel
+{
+	public string ButtonTitle { get; set; }
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+public class UIMainPanelWindowModel : IWWindowModel
+{
+    public Action<int> OnTabSelectEvent
+    {
+        get;
+        set;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIMissionsWindowModel : UIMainPanelModel
+{
+    public List<Mission> CurrentMissions
+    {
+        get; set;
+    }
+}

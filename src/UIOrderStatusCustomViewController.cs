@@ -1,0 +1,14 @@
+using TMPro;
+using UnityEngine;
+
+
+public class UIOrderStatusCustomViewController : MonoBehaviour
+{	
+	void Start ()
+	{
+	}
+
+	void Update ()
+	{	
+	}
+}

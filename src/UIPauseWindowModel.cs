@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIPauseWindowModel : IWWindowModel
+{
+    public List<Mission> CurrentMissions
+    {
+        get; set;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UIPurchaseButtonSubWindowController : IWUISubWindowController
+{
+	#region Handlers
+	
+    protected override IWWindowModel CreateModel() 
+    { 
+        UIPurchaseButtonSubWindowModel tempModel = new UIPurchaseButtonSubWindowModel();
+
+        return tempModel;
+    }
+	
+    #endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIRevivePopupWindowModel : IWWindowModel
+{
+	public System.Action OnReviveEvent { get; set; }
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UISettingsWindowModel : IWWindowModel {
+
+	public System.Action<string> OnLocalizationUpdateEvent{ get; set; }
+}

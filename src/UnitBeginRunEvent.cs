@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitBeginRunEvent : GameEvent
+{
+    public UnitController CurrentUnitController { get; set; }
+}

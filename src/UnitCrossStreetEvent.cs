@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitCrossStreetEvent : GameEvent
+{
+	public UnitController CurrentUnitController { get; set; }
+}

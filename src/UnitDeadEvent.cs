@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitDeadEvent : GameEvent
+{
+    public UnitController CurrentUnitController { get; set; }
+}

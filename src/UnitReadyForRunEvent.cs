@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitReadyForRunEvent : GameEvent
+{
+    public UnitController CurrentUnitController { get; set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitSlowDownEndEvent : GameEvent
+{
+	public UnitController CurrentUnitController { get; set; }
+}

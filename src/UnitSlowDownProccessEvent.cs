@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitSlowDownProccessEvent : GameEvent
+{
+	public UnitController CurrentUnitController { get; set; }
+}

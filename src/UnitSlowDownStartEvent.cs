@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitSlowDownStartEvent : GameEvent
+{
+	public UnitController CurrentUnitController { get; set; }
+}

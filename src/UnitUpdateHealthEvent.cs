@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitUpdateHealthEvent : GameEvent
+{
+	public UnitController CurrentUnitController { get; set; }
+}

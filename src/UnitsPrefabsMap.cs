@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class UnitsPrefabPair : PrefabLinker<UnitType>
+{
+}
+
+[Serializable]
+public class UnitsPrefabsMap : PrefabsContainer<UnitType, UnitsPrefabPair>
+{
+}
