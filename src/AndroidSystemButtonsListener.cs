@@ -29,13 +29,13 @@ public class AndroidSystemButtonsListener : MonoBehaviour
                 quitWindowController.ShowPopup(
 					message: IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("message.quit.game", "no text"),
 					title: IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("title.quit.game", "no text"),
-					confirmText: IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("title.yes", "no text"),
-					cancelText: IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("title.no", "no text"),
-					confirmCallback: () =>
+					yesLabel: IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("title.yes", "no text"),
+					noLabel: IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("title.no", "no text"),
+					onConfirmed: () =>
 					{
 						Application.Quit();
 					},
-					cancelCallback: () =>
+					onCanceled: () =>
 					{
 						
 					});

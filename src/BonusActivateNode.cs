@@ -1,7 +1,6 @@
 using UnityEngine;
 using BehaviourMachine;
 using System;
-using SampleClassLibrary.Objects;
 
 [Serializable]
 public class BonusActivateNode : ActionNode

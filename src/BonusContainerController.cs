@@ -1,6 +1,5 @@
 using UnityEngine;
 using BehaviourMachine;
-using SampleClassLibrary.Objects;
 
 public class BonusContainerController : CoreObjectController
 {

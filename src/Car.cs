@@ -1,5 +1,4 @@
 using UnityEngine;
-using GamesConstructor.Prototype.Utilities;
 
 #if UNITY_EDITOR
 using UnityEditor;

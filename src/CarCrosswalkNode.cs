@@ -1,6 +1,5 @@
 using System;
 using BehaviourMachine;
-using SampleUtils;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using BehaviourMachine;
 using UnityEngine;
-using SampleUtils;
 using DG.Tweening;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using BehaviourMachine;
 using DG.Tweening;
-using SampleUtils;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using SampleUtils;
 
 [Serializable]
 public class LightingCarInteractionNode : CarInteractionNode

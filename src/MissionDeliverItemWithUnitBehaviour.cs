@@ -1,5 +1,4 @@
 using UnityEngine;
-using SampleClassLibrary;
 
 public class MissionDeliverItemWithUnitBehaviour : MissionBehaviour 
 {	

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using SampleClassLibrary;
 
 
 public class MissionsManager : DataStorageManager<Mission>, IMissionsManager

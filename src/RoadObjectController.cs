@@ -1,4 +1,5 @@
 using UnityEngine;
+using BehaviourMachine;
 
 public class RoadObjectController : CoreObjectController, IRoadObjectBehaviour
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Newtonsoft.Json;
-using CodeStage.AntiCheat.Utils;
 using System.Runtime.Serialization;
-using SampleClassLibrary.Objects;
 using UnityEngine;
 
 public class Price : ISerializable

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using SampleClassLibrary.MVC;
 using UnityEngine.UI;
 using DG.Tweening.Core;
 using TMPro;

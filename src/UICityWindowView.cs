@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
 using System.Linq;
-using Mopsicus.InfiniteScroll;
 using UnityEngine.UI;
 
 /// <summary>

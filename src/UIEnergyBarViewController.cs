@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SampleClassLibrary.MVC;
 
 public class UIEnergyBarViewController : MonoBehaviour
 {

@@ -1,8 +1,3 @@
-using Assets.Scripts.Core.Utility;
-using Assets.Scripts.PopupsSystem.Window;
-using Events;
-using RubberRetreat.Audio;
-using RubberRetreat.Config;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;

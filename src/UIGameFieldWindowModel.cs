@@ -1,4 +1,3 @@
-using Events;
 using System;
 
 public class UIGameFieldWindowModel : IWWindowModel

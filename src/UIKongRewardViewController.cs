@@ -1,4 +1,3 @@
-using SA.iOS.MobileAds;
 using UnityEngine;
 using UnityEngine.UI;
 

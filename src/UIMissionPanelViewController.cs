@@ -5,7 +5,6 @@ using GameAnalyticsSDK;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityToolbag;
 
 
 public class UIMissionPanelViewController : NSUIEntityItemViewController<Mission>

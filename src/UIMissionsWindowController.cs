@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Xml.Serialization;
-using IW.MiniJSON.Xml;
 
 public class UIMissionsWindowController : UIMainPanelController
 {

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
-using UnityToolbag;
 
 
 public class UIOrderProgressBarViewController : NSUIEntityItemViewController<Order>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SampleClassLibrary.MVC;
 using UnityEngine.UI;
 
 public class UIOrderProgressCustomViewController : UIOrderProgressViewController

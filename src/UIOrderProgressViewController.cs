@@ -1,7 +1,6 @@
 using TMPro;
 using DG.Tweening;
 using UnityEngine;
-using SampleClassLibrary.MVC;
 
 public class UIOrderProgressViewController : NSUIEntityItemViewController<Order>
 {

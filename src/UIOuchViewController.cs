@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using TMPro;
-using SampleClassLibrary.MVC;
 
 public class UIOuchViewController : NSUIEntityItemViewController<string>
 {

@@ -1,6 +1,5 @@
     using TMPro;
 using UnityEngine;
-using SampleClassLibrary.MVC;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -1,4 +1,3 @@
-using Mopsicus.InfiniteScroll;
 using UnityEngine;
 using UnityEngine.UI;
 

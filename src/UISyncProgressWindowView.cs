@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Mivoro.GameMechanics;
 using TMPro;
 
 public class UISyncProgressWindowView : UIDefaultPopupWindowView

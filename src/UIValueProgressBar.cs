@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using RoboRyanTron.SearchableEnum;
-using Jacovone;
 
 public class UIValueProgressBar : IWBaseMonoBehaviour
 {

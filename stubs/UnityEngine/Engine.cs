@@ -1,0 +1,577 @@
+// Stand-in for the Unity player loop (Unity engine): it keeps the scene's objects, sends the
+// messages Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy,
+// OnApplicationPause and OnApplicationQuit (found by name on the most derived type, any access
+// level), runs coroutines, destroys objects at the end of the frame and loads scenes.
+// One frame is 1/50 s of real time; the game's clock (Time) moves by that times Time.timeScale.
+// A host (the player or a test) calls Reset, then RegisterScene / LoadScene, then Frame or Run.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        public const float FrameSeconds = 1f / 50f;
+
+        private static readonly List<GameObject> objects = new List<GameObject>();
+        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        private static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
+        private static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
+        private static readonly List<KeyValuePair<string, AsyncOperation>> pendingScenes = new List<KeyValuePair<string, AsyncOperation>>();
+        private static readonly List<ScriptableObject> scriptableObjects = new List<ScriptableObject>();
+        private static float fixedTimeAccumulator;
+
+        /// <summary>Every exception that a message or coroutine threw (Unity logs them and goes on).</summary>
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+
+        /// <summary>Clears the scene, the clock, the registered scenes, loaded assets and the game's
+        /// ScriptableObject singletons (they count as destroyed): a new run of the player.</summary>
+        public static void Reset()
+        {
+            foreach (ScriptableObject so in scriptableObjects)
+            {
+                so.isDestroyed = true;
+            }
+            scriptableObjects.Clear();
+            foreach (GameObject go in objects)
+            {
+                go.isDestroyed = true;
+            }
+            objects.Clear();
+            behaviours.Clear();
+            coroutines.Clear();
+            destroyQueue.Clear();
+            sceneBuilders.Clear();
+            pendingScenes.Clear();
+            Exceptions.Clear();
+            fixedTimeAccumulator = 0f;
+            Time.Reset();
+            Resources.Reset();
+            PlayerPrefs.Reset();
+            IsQuitting = false;
+        }
+
+        /// <summary>Set once Application.Quit (or the host) has ended the app.</summary>
+        public static bool IsQuitting { get; private set; }
+
+        #region scenes
+
+        public static void RegisterScene(string sceneName, Action builder)
+        {
+            sceneBuilders[sceneName] = builder;
+        }
+
+        internal static AsyncOperation RequestScene(string sceneName)
+        {
+            var operation = new AsyncOperation();
+            pendingScenes.Add(new KeyValuePair<string, AsyncOperation>(sceneName, operation));
+            return operation;
+        }
+
+        /// <summary>Unloads the scene's objects (all but those kept by DontDestroyOnLoad) and builds the named scene.</summary>
+        public static void LoadScene(string sceneName)
+        {
+            Action builder;
+            if (!sceneBuilders.TryGetValue(sceneName, out builder))
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: it is not registered with the player");
+                return;
+            }
+            foreach (GameObject root in SceneObjects().Where(go => go.transform.parent == null && !go.dontDestroyOnLoad).ToList())
+            {
+                DestroyNow(root);
+            }
+            builder();
+        }
+
+        #endregion
+
+        #region frames
+
+        /// <summary>Runs frames for the given seconds of real (unscaled) time.</summary>
+        public static void Run(float seconds)
+        {
+            int frames = Mathf.RoundToInt(seconds / FrameSeconds);
+            for (int i = 0; i < frames; i++)
+            {
+                Frame();
+            }
+        }
+
+        /// <summary>One frame of the player loop.</summary>
+        public static void Frame()
+        {
+            Time.Advance(FrameSeconds);
+
+            RunStarts();
+
+            fixedTimeAccumulator += Time.deltaTime;
+            while (fixedTimeAccumulator >= FrameSeconds)
+            {
+                fixedTimeAccumulator -= FrameSeconds;
+                SendToStarted("FixedUpdate");
+                foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
+                {
+                    body.Simulate(FrameSeconds);
+                }
+            }
+
+            SendToStarted("Update");
+            RunCoroutines(false);
+            RunStarts();
+            SendToStarted("LateUpdate");
+            RunCoroutines(true);
+            ProcessDestroyQueue();
+            ProcessPendingScenes();
+        }
+
+        private static void RunStarts()
+        {
+            for (int pass = 0; pass < 10; pass++)
+            {
+                var pending = behaviours.Where(b => !b.started && b.awoken && IsAlive(b) && b.isActiveAndEnabled).ToList();
+                if (pending.Count == 0)
+                {
+                    return;
+                }
+                foreach (MonoBehaviour b in pending)
+                {
+                    if (b.started || !IsAlive(b) || !b.isActiveAndEnabled)
+                    {
+                        continue;
+                    }
+                    b.started = true;
+                    object result = Send(b, "Start");
+                    if (result is IEnumerator routine)
+                    {
+                        StartCoroutine(b, routine);
+                    }
+                }
+            }
+        }
+
+        private static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToList())
+            {
+                if (b.started && IsAlive(b) && b.isActiveAndEnabled)
+                {
+                    Send(b, message);
+                }
+            }
+        }
+
+        private static void ProcessDestroyQueue()
+        {
+            var due = destroyQueue.Where(entry => entry.Value <= Time.time).ToList();
+            foreach (var entry in due)
+            {
+                destroyQueue.Remove(entry);
+                if (IsAlive(entry.Key))
+                {
+                    DestroyNow(entry.Key);
+                }
+            }
+            objects.RemoveAll(go => go.isDestroyed);
+            behaviours.RemoveAll(b => b.isDestroyed);
+        }
+
+        private static void ProcessPendingScenes()
+        {
+            var pending = pendingScenes.ToList();
+            pendingScenes.Clear();
+            foreach (var scene in pending)
+            {
+                LoadScene(scene.Key);
+                scene.Value.isDone = true;
+            }
+        }
+
+        #endregion
+
+        #region application
+
+        /// <summary>The app goes to the background (true) or comes back (false).</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in behaviours.ToList())
+            {
+                if (IsAlive(b) && b.isActiveAndEnabled)
+                {
+                    Send(b, "OnApplicationPause", paused);
+                }
+            }
+        }
+
+        /// <summary>The app quits: OnApplicationQuit, then the whole scene is destroyed.</summary>
+        public static void Quit()
+        {
+            IsQuitting = true;
+            foreach (MonoBehaviour b in behaviours.ToList())
+            {
+                if (IsAlive(b) && b.isActiveAndEnabled)
+                {
+                    Send(b, "OnApplicationQuit");
+                }
+            }
+            foreach (GameObject root in SceneObjects().Where(go => go.transform.parent == null).ToList())
+            {
+                DestroyNow(root);
+            }
+        }
+
+        #endregion
+
+        #region objects
+
+        internal static void Register(GameObject go)
+        {
+            objects.Add(go);
+        }
+
+        internal static IEnumerable<GameObject> SceneObjects()
+        {
+            return objects.Where(go => !go.isDestroyed).ToList();
+        }
+
+        /// <summary>The object at PATH: GameObject names joined by '/' from a root object.</summary>
+        public static GameObject FindByPath(string path)
+        {
+            string[] names = path.Trim('/').Split('/');
+            foreach (GameObject root in SceneObjects().Where(go => go.transform.parent == null && go.name == names[0]))
+            {
+                Transform current = root.transform;
+                for (int i = 1; i < names.Length && current != null; i++)
+                {
+                    current = current.children.FirstOrDefault(child => child.gameObject.name == names[i]);
+                }
+                if (current != null)
+                {
+                    return current.gameObject;
+                }
+            }
+            return null;
+        }
+
+        private static bool IsAlive(Object o)
+        {
+            return Object.IsAlive(o);
+        }
+
+        internal static void ComponentAdded(Component component)
+        {
+            var b = component as MonoBehaviour;
+            if (b == null)
+            {
+                return;
+            }
+            behaviours.Add(b);
+            if (component.gameObject.activeInHierarchy)
+            {
+                Wake(b);
+            }
+        }
+
+        internal static void TrackBehaviour(MonoBehaviour b)
+        {
+            behaviours.Add(b);
+        }
+
+        internal static void ScriptableObjectCreated(ScriptableObject so)
+        {
+            scriptableObjects.Add(so);
+            Send(so, "Awake");
+            Send(so, "OnEnable");
+        }
+
+        private static void Wake(MonoBehaviour b)
+        {
+            if (!b.awoken)
+            {
+                b.awoken = true;
+                Send(b, "Awake");
+            }
+            if (IsAlive(b) && b.enabled && !b.enableSent && b.gameObject.activeInHierarchy)
+            {
+                b.enableSent = true;
+                Send(b, "OnEnable");
+            }
+        }
+
+        private static void Sleep(MonoBehaviour b)
+        {
+            if (b.enableSent)
+            {
+                b.enableSent = false;
+                Send(b, "OnDisable");
+            }
+        }
+
+        /// <summary>Awake / OnEnable for the active part of a tree that has just become active (or was just created active).</summary>
+        internal static void HierarchyActivationChanged(GameObject go, bool active)
+        {
+            foreach (GameObject node in ActiveSubtree(go))
+            {
+                foreach (MonoBehaviour b in node.components.OfType<MonoBehaviour>().ToList())
+                {
+                    if (!IsAlive(b))
+                    {
+                        continue;
+                    }
+                    if (active && node.activeInHierarchy)
+                    {
+                        Wake(b);
+                    }
+                    else if (!active)
+                    {
+                        Sleep(b);
+                        coroutines.RemoveAll(c => c.owner == b);
+                    }
+                }
+            }
+        }
+
+        private static List<GameObject> ActiveSubtree(GameObject go)
+        {
+            var result = new List<GameObject> { go };
+            for (int i = 0; i < result.Count; i++)
+            {
+                result.AddRange(result[i].transform.children.Select(child => child.gameObject).Where(child => child.activeSelf));
+            }
+            return result;
+        }
+
+        internal static void BehaviourEnabledChanged(Behaviour behaviour, bool enabled)
+        {
+            var b = behaviour as MonoBehaviour;
+            if (b == null || !b.awoken || !b.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            if (enabled)
+            {
+                Wake(b);
+            }
+            else
+            {
+                Sleep(b);
+            }
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            var go = obj as GameObject;
+            if (go != null)
+            {
+                List<GameObject> tree = ActiveSubtreeAll(go);
+                foreach (GameObject node in tree)
+                {
+                    foreach (MonoBehaviour b in node.components.OfType<MonoBehaviour>().ToList())
+                    {
+                        DestroyBehaviour(b);
+                    }
+                }
+                go.transform.Detach();
+                foreach (GameObject node in tree)
+                {
+                    foreach (Component c in node.components)
+                    {
+                        c.isDestroyed = true;
+                    }
+                    node.isDestroyed = true;
+                }
+                return;
+            }
+            var component = obj as Component;
+            if (component != null)
+            {
+                if (component is MonoBehaviour b)
+                {
+                    DestroyBehaviour(b);
+                }
+                component.isDestroyed = true;
+                component.gameObject.components.Remove(component);
+                return;
+            }
+            obj.isDestroyed = true;
+        }
+
+        private static List<GameObject> ActiveSubtreeAll(GameObject go)
+        {
+            var result = new List<GameObject> { go };
+            for (int i = 0; i < result.Count; i++)
+            {
+                result.AddRange(result[i].transform.children.Select(child => child.gameObject));
+            }
+            return result;
+        }
+
+        private static void DestroyBehaviour(MonoBehaviour b)
+        {
+            if (b.isDestroyed)
+            {
+                return;
+            }
+            Sleep(b);
+            coroutines.RemoveAll(c => c.owner == b);
+            if (b.awoken)
+            {
+                Send(b, "OnDestroy");
+            }
+            b.isDestroyed = true;
+        }
+
+        #endregion
+
+        #region messages
+
+        private static MethodInfo FindMessage(Type type, string message, int parameterCount)
+        {
+            string key = type.FullName + "." + message + "/" + parameterCount;
+            MethodInfo method;
+            if (messageCache.TryGetValue(key, out method))
+            {
+                return method;
+            }
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+            {
+                method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == parameterCount && !m.IsGenericMethodDefinition);
+                if (method != null)
+                {
+                    break;
+                }
+            }
+            messageCache[key] = method;
+            return method;
+        }
+
+        private static object Send(Object target, string message, params object[] args)
+        {
+            MethodInfo method = FindMessage(target.GetType(), message, args.Length);
+            if (method == null)
+            {
+                return null;
+            }
+            try
+            {
+                return method.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                LogException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        internal static void LogException(Exception e)
+        {
+            Exceptions.Add(e);
+            Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+        }
+
+        #endregion
+
+        #region coroutines
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            var coroutine = new Coroutine(owner, routine);
+            Step(coroutine);
+            if (!coroutine.done)
+            {
+                coroutines.Add(coroutine);
+            }
+            return coroutine;
+        }
+
+        private static void Step(Coroutine coroutine)
+        {
+            bool hasNext;
+            try
+            {
+                hasNext = coroutine.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                LogException(e);
+                hasNext = false;
+            }
+            if (!hasNext)
+            {
+                coroutine.done = true;
+                return;
+            }
+            coroutine.lastFrame = Time.frameCount;
+            object current = coroutine.routine.Current;
+            if (current is IEnumerator nested)
+            {
+                current = StartCoroutine(coroutine.owner, nested);
+            }
+            coroutine.waitingFor = current;
+            if (current is WaitForSeconds wait)
+            {
+                coroutine.resumeTime = Time.time + wait.seconds;
+            }
+        }
+
+        private static bool IsReady(Coroutine coroutine, bool endOfFrame)
+        {
+            object waitingFor = coroutine.waitingFor;
+            if (waitingFor is WaitForEndOfFrame)
+            {
+                return endOfFrame;
+            }
+            if (endOfFrame || coroutine.lastFrame >= Time.frameCount)
+            {
+                return false;
+            }
+            if (waitingFor is WaitForSeconds)
+            {
+                return Time.time >= coroutine.resumeTime;
+            }
+            if (waitingFor is Coroutine inner)
+            {
+                return inner.done || !coroutines.Contains(inner);
+            }
+            if (waitingFor is AsyncOperation operation)
+            {
+                return operation.isDone;
+            }
+            return true;
+        }
+
+        private static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine coroutine in coroutines.ToList())
+            {
+                if (!coroutines.Contains(coroutine) || !IsAlive(coroutine.owner) || !IsReady(coroutine, endOfFrame))
+                {
+                    continue;
+                }
+                Step(coroutine);
+                if (coroutine.done)
+                {
+                    coroutines.Remove(coroutine);
+                }
+            }
+        }
+
+        #endregion
+    }
+}
