@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public float orthographicSize { get; set; } = 5f;
 
-        public bool orthographic { get; set; } = true;
-
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main
         {
@@ -61,15 +59,11 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
 
         public bool interactable { get; set; } = true;
-
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Canvas : Behaviour
     {
         public int sortingLayerID { get; set; }
-
-        public int sortingOrder { get; set; }
     }
 
     #endregion
