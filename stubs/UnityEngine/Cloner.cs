@@ -193,13 +193,27 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (!IsSerializableType(value.GetType()))
+            if (!IsSerializableType(value.GetType()) && !DerivesFromSerializable(value.GetType()))
             {
                 return value;
             }
             object instance = Activator.CreateInstance(value.GetType(), true);
             CopyPlainFields(value, instance, map, depth);
             return instance;
+        }
+
+        // An element of a class derived from a [Serializable] class (e.g. a behaviour tree's node)
+        // is copied as its own runtime type.
+        private static bool DerivesFromSerializable(Type type)
+        {
+            for (Type t = type.BaseType; t != null && t.Namespace?.StartsWith("System") != true; t = t.BaseType)
+            {
+                if (t.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static void CopyPlainFields(object source, object target, Dictionary<Object, Object> map, int depth)

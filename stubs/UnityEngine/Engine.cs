@@ -24,15 +24,26 @@ namespace UnityEngine
         private static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
         private static readonly List<KeyValuePair<string, AsyncOperation>> pendingScenes = new List<KeyValuePair<string, AsyncOperation>>();
         private static readonly List<ScriptableObject> scriptableObjects = new List<ScriptableObject>();
+        private static List<Action> nextFrame = new List<Action>();
         private static float fixedTimeAccumulator;
 
         /// <summary>Every exception that a message or coroutine threw (Unity logs them and goes on).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        /// <summary>Clears the scene, the clock, the registered scenes, loaded assets and the game's
+        // The DOTween stand-in's per-frame update (after Update and the coroutines) and its kill-all on Reset.
+        internal static Action TweenUpdate;
+        internal static Action TweenReset;
+
+        /// <summary>Destroys the scene and clears the clock, the registered scenes, loaded assets and the game's
         /// ScriptableObject singletons (they count as destroyed): a new run of the player.</summary>
         public static void Reset()
         {
+            // The last run's objects go as when the app ends (OnDisable, OnDestroy), so the game's
+            // plain static state, such as its event listeners, is left clean.
+            foreach (GameObject root in SceneObjects().Where(go => go.transform.parent == null).ToList())
+            {
+                DestroyNow(root);
+            }
             foreach (ScriptableObject so in scriptableObjects)
             {
                 so.isDestroyed = true;
@@ -48,7 +59,9 @@ namespace UnityEngine
             destroyQueue.Clear();
             sceneBuilders.Clear();
             pendingScenes.Clear();
+            nextFrame.Clear();
             Exceptions.Clear();
+            TweenReset?.Invoke();
             fixedTimeAccumulator = 0f;
             Time.Reset();
             Resources.Reset();
@@ -122,7 +135,9 @@ namespace UnityEngine
             }
 
             SendToStarted("Update");
+            RunNextFrameCalls();
             RunCoroutines(false);
+            TweenUpdate?.Invoke();
             RunStarts();
             SendToStarted("LateUpdate");
             RunCoroutines(true);
@@ -471,6 +486,30 @@ namespace UnityEngine
             {
                 LogException(e.InnerException ?? e);
                 return null;
+            }
+        }
+
+        /// <summary>Calls the action in the next frame, after Update (a service's answer that
+        /// comes back on the main thread).</summary>
+        internal static void NextFrame(Action action)
+        {
+            nextFrame.Add(action);
+        }
+
+        private static void RunNextFrameCalls()
+        {
+            List<Action> calls = nextFrame;
+            nextFrame = new List<Action>();
+            foreach (Action call in calls)
+            {
+                try
+                {
+                    call();
+                }
+                catch (Exception e)
+                {
+                    LogException(e);
+                }
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Social and UnityEngine.SocialPlatforms (Unity engine): the platform's
-// achievements service with a plain local user who is not signed in; nothing is sent or shown.
+// achievements service with a plain local user who is not signed in until asked; nothing is sent or shown.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -38,10 +38,22 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         bool authenticated { get; }
+
+        void Authenticate(Action<bool> callback);
     }
 
     internal sealed class LocalUser : ILocalUser
     {
         public bool authenticated { get; internal set; }
+
+        // Signing in always succeeds, at once.
+        public void Authenticate(Action<bool> callback)
+        {
+            authenticated = true;
+            if (callback != null)
+            {
+                callback(true);
+            }
+        }
     }
 }

@@ -1,0 +1,4 @@
+public class AdReward
+{
+    public string RewardUid { get; set; }
+}

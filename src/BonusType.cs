@@ -1,0 +1,9 @@
+public enum BonusType
+{
+    Taxi,
+    Carnival,
+    Crosswalk,
+    Hotdog,
+    RoadRepair,
+    Robot
+}

@@ -1,0 +1,6 @@
+public enum BubbleType
+{
+    Center,
+    Left,
+    Right
+}

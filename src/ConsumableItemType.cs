@@ -1,0 +1,8 @@
+public enum ConsumableItemType
+{
+    Coins,
+    Medkit,
+    Taxi,
+    Pepper,
+    First
+}

@@ -1,0 +1,6 @@
+public interface IAdRewardAdapter
+{
+    AdReward TargetReward { get; set; }
+
+    void ApplyReward();
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IAnalyticsCommonData
+{
+    Dictionary<string, object> GetCommonData();
+}

@@ -1,0 +1,6 @@
+public interface ICarManager
+{
+    Car GetCarByUid(string uid);
+
+    Car GetNextCar(int currentStreet);
+}

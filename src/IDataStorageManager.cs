@@ -1,0 +1,4 @@
+public interface IDataStorageManager
+{
+    int StorageType { get; }
+}

@@ -1,0 +1,4 @@
+public interface IPurchaseableItem
+{
+    string Uid { get; }
+}

@@ -1,0 +1,12 @@
+public interface IRoadObjectSpawner
+{
+    RoadObjectType SpawnRoadObjectType { get; }
+
+    void Init(StreetController streetController);
+
+    void StartSpawning();
+
+    bool SpawnRandom();
+
+    void PauseSpawn(float delay);
+}

@@ -1,0 +1,4 @@
+public interface IStorageItem
+{
+    string Uid { get; }
+}

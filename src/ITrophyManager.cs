@@ -1,0 +1,6 @@
+public interface ITrophyManager
+{
+    Trophy GetNextTrophy(int currentStreet);
+
+    Trophy GetTrophyByGroup(TrophyGroupType trophyGroupType);
+}

@@ -1,0 +1,7 @@
+public enum InitilizationEventType
+{
+    Profile,
+    Localization,
+    CachingObjects,
+    UI
+}

@@ -1,0 +1,6 @@
+public enum ListnerPriority
+{
+    Low,
+    Normal,
+    High
+}

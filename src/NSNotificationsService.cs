@@ -1,0 +1,4 @@
+public class NSNotificationsService : IWService<NSNotificationsService, NSNotficationsManager>
+{
+
+}

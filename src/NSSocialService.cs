@@ -1,0 +1,3 @@
+public class NSSocialService : IWService<NSSocialService, NSSocialManager>
+{
+}

@@ -1,0 +1,4 @@
+public class NSSupersonicService : IWService<NSSupersonicService, NSSupersonicManager>
+{
+
+}

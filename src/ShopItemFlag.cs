@@ -1,0 +1,5 @@
+public enum ShopItemFlag
+{
+    Best,
+    Popular
+}

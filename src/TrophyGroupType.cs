@@ -1,0 +1,8 @@
+public enum TrophyGroupType
+{
+    Cat,
+    Dog,
+    Parrot,
+    Pig,
+    Croc
+}

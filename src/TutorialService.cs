@@ -1,0 +1,4 @@
+public class TutorialService : IWService<TutorialService, TutorialManager>
+{
+
+}
