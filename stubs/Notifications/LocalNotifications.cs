@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Notifications
 {
-    public class ScheduledNotification
+    internal sealed class ScheduledNotification
     {
         public int Id;
         public string Title;
@@ -18,11 +18,6 @@ namespace Notifications
     public static class LocalNotifications
     {
         private static readonly Dictionary<int, ScheduledNotification> scheduled = new Dictionary<int, ScheduledNotification>();
-
-        public static IReadOnlyDictionary<int, ScheduledNotification> Scheduled
-        {
-            get { return scheduled; }
-        }
 
         public static void Schedule(int id, string title, string text, DateTime fireDate)
         {
