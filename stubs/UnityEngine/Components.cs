@@ -52,6 +52,19 @@ namespace UnityEngine
                 origin.y + (position.y - halfHeight) * unitsPerPixel,
                 origin.z + position.z);
         }
+
+        // The inverse of ScreenToWorldPoint: z is the distance in front of the camera.
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            float halfWidth = Screen.width / 2f;
+            float halfHeight = Screen.height / 2f;
+            float pixelsPerUnit = halfHeight / orthographicSize;
+            Vector3 origin = transform.position;
+            return new Vector3(
+                halfWidth + (position.x - origin.x) * pixelsPerUnit,
+                halfHeight + (position.y - origin.y) * pixelsPerUnit,
+                position.z - origin.z);
+        }
     }
 
     public class CanvasGroup : Behaviour

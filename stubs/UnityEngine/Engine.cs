@@ -52,6 +52,7 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 go.isDestroyed = true;
+                go.components.ForEach(component => component.isDestroyed = true);
             }
             objects.Clear();
             behaviours.Clear();

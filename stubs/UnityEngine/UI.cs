@@ -24,6 +24,8 @@ namespace UnityEngine.UI
     {
         public Sprite sprite { get; set; }
 
+        public float fillAmount { get; set; } = 1f;
+
         // Sprites have no size here: the image keeps its size.
         public void SetNativeSize()
         {
