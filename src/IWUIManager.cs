@@ -120,6 +120,7 @@ public class IWUIManager : IWBaseMonoBehaviour
         closingWindows.Remove(window);
         showedWindows.Remove(window);
         window.gameObject.SetActive(true);
+        window.WindowController.enabled = true;
         PlaceOnTop(window);
         showedWindows.Add(window);
         Debug.Log("[UI] show " + windowName);
@@ -183,6 +184,8 @@ public class IWUIManager : IWBaseMonoBehaviour
 
         if (delay > 0f)
         {
+            // Only the view plays on until the window goes inactive: the controller stops at once.
+            window.WindowController.enabled = false;
             closingWindows[window] = Time.unscaledTime + delay;
         }
         else

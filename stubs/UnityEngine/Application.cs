@@ -35,7 +35,7 @@ namespace UnityEngine
         }
 
         /// <summary>Where the game's saved data lives (PlayerPrefs); the host or a test points it elsewhere.</summary>
-        public static string persistentDataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
+        public static string persistentDataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Program");
 
         public static string dataPath
         {

@@ -125,7 +125,7 @@ namespace UnityEngine
             return declaring != typeof(MonoBehaviour) && !field.IsInitOnly;
         }
 
-        private static bool IsSerialized(FieldInfo field)
+        internal static bool IsSerialized(FieldInfo field)
         {
             if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsLiteral)
             {
@@ -138,7 +138,7 @@ namespace UnityEngine
             return IsSerializableType(field.FieldType);
         }
 
-        private static bool IsSerializableType(Type type)
+        internal static bool IsSerializableType(Type type)
         {
             if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type))
             {
@@ -204,7 +204,7 @@ namespace UnityEngine
 
         // An element of a class derived from a [Serializable] class (e.g. a behaviour tree's node)
         // is copied as its own runtime type.
-        private static bool DerivesFromSerializable(Type type)
+        internal static bool DerivesFromSerializable(Type type)
         {
             for (Type t = type.BaseType; t != null && t.Namespace?.StartsWith("System") != true; t = t.BaseType)
             {

@@ -67,6 +67,7 @@ namespace UnityEngine
             Time.Reset();
             Resources.Reset();
             PlayerPrefs.Reset();
+            Player.Reset();
             IsQuitting = false;
         }
 
@@ -282,7 +283,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component component)
         {
             var b = component as MonoBehaviour;
-            if (b == null)
+            if (b == null || component.gameObject.isTemplate)
             {
                 return;
             }
@@ -331,6 +332,10 @@ namespace UnityEngine
         /// <summary>Awake / OnEnable for the active part of a tree that has just become active (or was just created active).</summary>
         internal static void HierarchyActivationChanged(GameObject go, bool active)
         {
+            if (go.isTemplate)
+            {
+                return;
+            }
             foreach (GameObject node in ActiveSubtree(go))
             {
                 foreach (MonoBehaviour b in node.components.OfType<MonoBehaviour>().ToList())

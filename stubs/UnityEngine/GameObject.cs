@@ -10,6 +10,9 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool dontDestroyOnLoad;
+
+        // Part of a loaded prefab: outside the scene, it gets no messages (see PrefabReader.cs).
+        internal readonly bool isTemplate;
         private bool activeSelfValue = true;
         private Transform transformValue;
 
@@ -17,13 +20,21 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, false)
+        {
+        }
+
+        internal GameObject(string name, bool template)
         {
             this.name = name;
+            isTemplate = template;
             transformValue = new RectTransform();
             transformValue.Attach(this);
             components.Add(transformValue);
-            Engine.Register(this);
+            if (!template)
+            {
+                Engine.Register(this);
+            }
         }
 
         public Transform transform

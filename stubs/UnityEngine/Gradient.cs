@@ -3,6 +3,7 @@ using System;
 
 namespace UnityEngine
 {
+    [Serializable]
     public class Gradient
     {
         // The colour keys: times[i] (0..1, ascending) is where colors[i] sits. Serialized as two plain arrays.

@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Resources, TextAsset and ScriptableObject (Unity engine): assets that
-// the game loads by path from the Resources folder (src/Resources, copied next to the binaries).
+// the game loads by path from the Resources folder (src/Resources, copied next to the binaries):
+// <path>.bytes/.txt/.json is a TextAsset, <path>.prefab a GameObject template and <path>.asset a
+// ScriptableObject (both read by PrefabReader.cs). Loaded assets are cached until Engine.Reset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +38,17 @@ namespace UnityEngine
                     loaded[path] = asset;
                 }
             }
+            if (asset is GameObject prefab && typeof(Component).IsAssignableFrom(systemTypeInstance))
+            {
+                return prefab.GetComponent(systemTypeInstance);
+            }
             return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        // A prefab or asset is cached before its references are read, so that references may go round.
+        internal static void Remember(string path, Object asset)
+        {
+            loaded[path] = asset;
         }
 
         public static ResourceRequest LoadAsync(string path)
@@ -57,7 +69,8 @@ namespace UnityEngine
             {
                 return null;
             }
-            string file = Directory.GetFiles(directory, fileName + ".*").OrderBy(f => f).FirstOrDefault();
+            string file = Directory.GetFiles(directory, fileName + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == fileName)
+                .OrderBy(f => f).FirstOrDefault();
             if (file == null)
             {
                 return null;
@@ -66,6 +79,14 @@ namespace UnityEngine
             if (extension == ".bytes" || extension == ".txt" || extension == ".json")
             {
                 return new TextAsset(File.ReadAllBytes(file)) { name = fileName };
+            }
+            if (extension == ".prefab")
+            {
+                return PrefabReader.ReadPrefab(path, File.ReadAllText(file));
+            }
+            if (extension == ".asset")
+            {
+                return PrefabReader.ReadAsset(path, File.ReadAllText(file));
             }
             return null;
         }

@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine.UI (Unity UI): graphics, images, texts, buttons, toggles, layout and
-// scroll components that hold what the game sets; nothing is drawn or laid out.
+// scroll components that hold what the game sets; nothing is drawn or laid out. Buttons and toggles
+// take the player's clicks (IPointerClickHandler) and run their persistent calls.
 using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -49,15 +52,95 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
+
+        // Interactable, and no CanvasGroup above it (itself included) blocks interaction.
+        internal bool IsInteractable()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.gameObject.GetComponent<CanvasGroup>();
+                if (group != null && !group.interactable)
+                {
+                    return false;
+                }
+            }
+            return interactable;
+        }
     }
 
-    public class Button : Selectable
+    // A click (see Player.cs) runs onClick's persistent calls.
+    public class Button : Selectable, IPointerClickHandler
     {
+        public UnityEvent onClick = new UnityEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsInteractable())
+            {
+                onClick.Invoke();
+            }
+        }
     }
 
-    public class Toggle : Selectable
+    // Every change of isOn runs onValueChanged's persistent calls (the new value goes to calls without an
+    // argument of their own). Turning on a toggle of a group turns the group's other toggles off, without
+    // their calls (a tab's call names its tab: the game's tab handlers expect only the chosen tab's call).
+    // A click flips a toggle; a toggle of a group stays on and runs its calls again.
+    public class Toggle : Selectable, IPointerClickHandler
     {
-        public bool isOn { get; set; }
+        private bool isOnValue;
+
+        public ToggleGroup group;
+
+        public UnityEvent onValueChanged = new UnityEvent();
+
+        public bool isOn
+        {
+            get { return isOnValue; }
+            set
+            {
+                if (isOnValue == value)
+                {
+                    return;
+                }
+                isOnValue = value;
+                if (gameObject == null || gameObject.isTemplate)
+                {
+                    return;
+                }
+                if (value && group != null)
+                {
+                    foreach (Toggle other in FindObjectsOfType<Toggle>())
+                    {
+                        if (other != this && other.group == group)
+                        {
+                            other.isOnValue = false;
+                        }
+                    }
+                }
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsInteractable())
+            {
+                return;
+            }
+            if (isOnValue && group != null)
+            {
+                onValueChanged.Invoke(true);
+            }
+            else
+            {
+                isOn = !isOnValue;
+            }
+        }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
     }
 
     #endregion
