@@ -67,14 +67,19 @@ public class BootTests : System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void StartAfterTheTutorialShowsTheCityAndKeepsItsOrders()
+    private static void StartAfterTheTutorial(int coins)
     {
         ProfileService.Current.TutorialStates["FirstLaunch"] = true;
         ProfileService.Current.TutorialStates["FirstRun"] = true;
-        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = 35;
+        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
         Player.Execute("quit");
         Start();
+    }
+
+    [Fact]
+    public void StartAfterTheTutorialShowsTheCityAndKeepsItsOrders()
+    {
+        StartAfterTheTutorial(35);
 
         Assert.NotNull(IWUIManager.Instance.GetShowedWindowByName("CityWindow"));
         Assert.NotNull(IWUIManager.Instance.GetShowedWindowByName("MainPanelWindow"));
@@ -89,6 +94,30 @@ public class BootTests : System.IDisposable
         Player.Execute("quit");
         Start();
         Assert.Equal(orders, ProfileService.Current.ActiveOrders.Select(order => order.Uid));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ClosedPopupLeavesTheShownWindowsAtOnceAndHidesAfterItsDelay()
+    {
+        StartAfterTheTutorial(0);
+        Player.Execute("click StageMarker(Clone)");
+        var marker = Object.FindObjectsOfType<StageMarker>().Single(stageMarker => stageMarker.IsSelected);
+        var popup = IWUIManager.Instance.GetTopWindow();
+        Assert.Equal("StageInfoPopupWindow", popup.WindowName);
+        Assert.True(marker.IsSelected);
+
+        Player.Execute("click UIManager/StageInfoPopupWindow/Content/CloseButton");
+        Assert.Null(IWUIManager.Instance.GetShowedWindowByName("StageInfoPopupWindow"));
+        Assert.False(marker.IsSelected);
+        Assert.True(popup.gameObject.activeSelf);
+        Player.Execute("wait 0.3");
+        Assert.False(popup.gameObject.activeSelf);
+
+        IWUIManager.Instance.CloseWindow("StageInfoPopupWindow");
+        Assert.Equal(new[] { "CityWindow", "MainPanelWindow" }, IWUIManager.Instance.ShowedWindows.Select(window => window.WindowName).OrderBy(name => name));
+        Player.Execute("click StageMarker(Clone)");
+        Assert.Same(popup, IWUIManager.Instance.GetTopWindow());
         Assert.Empty(Engine.Exceptions);
     }
 }
