@@ -1,8 +1,10 @@
 // Stand-in for the engine's built-in components and art assets (Unity engine): Camera, CanvasGroup,
 // Canvas, Rigidbody2D, Rigidbody, colliders, renderers, sprites and textures, Animator and its
 // StateMachineBehaviours, Animation, AudioSource, AudioListener, ParticleSystem and AssetBundle.
-// Nothing is drawn, played, animated or simulated: each component holds the values the game sets
-// and reports them back.
+// Nothing is drawn or played: each component holds the values the game sets and reports them back.
+// Only what the game's logic waits on runs: an Animator's states (entered and left by its parameters
+// and lengths, calling their StateMachineBehaviours), Rigidbody2D bodies moving by their velocity and
+// trigger contacts between Collider2D boxes (Engine.cs steps them).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,8 +125,24 @@ namespace UnityEngine
         }
     }
 
+    // A 2D box: its size centred on the transform's position, scaled by the transform's scale (z ignored).
+    // The engine's fixed step sends OnTriggerEnter2D / Stay / Exit between overlapping ones (Engine.cs).
     public class Collider2D : Behaviour
     {
+        public Vector2 size { get; set; } = Vector2.one;
+
+        public bool isTrigger { get; set; }
+
+        internal bool Overlaps(Collider2D other)
+        {
+            Vector3 a = transform.position;
+            Vector3 b = other.transform.position;
+            Vector3 scaleA = transform.lossyScale;
+            Vector3 scaleB = other.transform.lossyScale;
+            float halfWidths = (Math.Abs(size.x * scaleA.x) + Math.Abs(other.size.x * scaleB.x)) / 2f;
+            float halfHeights = (Math.Abs(size.y * scaleA.y) + Math.Abs(other.size.y * scaleB.y)) / 2f;
+            return Math.Abs(a.x - b.x) < halfWidths && Math.Abs(a.y - b.y) < halfHeights;
+        }
     }
 
     #endregion
@@ -163,17 +181,18 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        // The state machine behaviours of the animator's controller (serialized with the animator).
-        public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        private const string BaseLayer = "Base Layer.";
+        private const float TimeTolerance = 1e-4f;
 
-        // This animator's own copies of behaviours (as in Unity, each animator instance has its own
-        // behaviour objects); readonly, so a clone of the animator starts without them and makes its own.
-        private readonly List<StateMachineBehaviour> ownBehaviours = new List<StateMachineBehaviour>();
+        // The states of the animator's controller (serialized with the animator; the form is at the top of PrefabReader.cs).
+        public List<AnimatorState> states = new List<AnimatorState>();
 
         // Parameter values by name hash: bool for SetBool and SetTrigger, int for SetInteger.
         internal readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 
-        private AnimatorStateInfo currentState;
+        // This animator instance's own state: readonly, so a clone of the animator starts without it
+        // (in no state, with its own new behaviour instances).
+        private readonly Playback playback = new Playback();
 
         public float speed { get; set; } = 1f;
 
@@ -187,23 +206,10 @@ namespace UnityEngine
             get { return 1; }
         }
 
-        // The behaviours that state callbacks go to: this animator's own copies of `behaviours`.
-        internal List<StateMachineBehaviour> StateBehaviours
+        // The current state's name, or null (for the player's `show`).
+        internal string StateName
         {
-            get
-            {
-                if (ownBehaviours.Count == 0 && behaviours != null)
-                {
-                    foreach (StateMachineBehaviour behaviour in behaviours)
-                    {
-                        if (IsAlive(behaviour))
-                        {
-                            ownBehaviours.Add(Instantiate(behaviour));
-                        }
-                    }
-                }
-                return ownBehaviours;
-            }
+            get { return playback.current?.name; }
         }
 
         // A stable hash of the name (CRC-32 of its UTF-8 bytes).
@@ -221,9 +227,10 @@ namespace UnityEngine
             return unchecked((int)~crc);
         }
 
+        // The animator's first instance of T (states in order, each state's behaviours in order).
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {
-            return StateBehaviours.OfType<T>().FirstOrDefault();
+            return Behaviours().SelectMany(entry => entry.Value).OfType<T>().FirstOrDefault();
         }
 
         public void SetBool(string name, bool value)
@@ -256,24 +263,216 @@ namespace UnityEngine
             Play(StringToHash(stateName), layer, normalizedTime);
         }
 
+        // The state whose name hash (or "Base Layer.<name>" hash) it is is entered at the next step,
+        // normalizedTime through its length; an unknown hash does nothing.
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            currentState = new AnimatorStateInfo(stateNameHash, normalizedTime);
+            AnimatorState state = states.FirstOrDefault(s => StringToHash(s.name) == stateNameHash || StringToHash(BaseLayer + s.name) == stateNameHash);
+            if (state != null)
+            {
+                playback.played = state;
+                playback.playedTime = normalizedTime;
+            }
         }
 
+        // fullPathHash is the hash of "Base Layer.<name>" (0 in no state).
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return currentState;
+            return playback.current != null ? Info(playback.current) : default(AnimatorStateInfo);
         }
 
-        // Nothing is animated: the state stays where Play put it.
         public void Update(float deltaTime)
         {
+            Advance(deltaTime * speed);
         }
 
+        // Back to no state, the parameters cleared.
         public void Rebind()
         {
+            Drop();
         }
+
+        // One step of the states by deltaTime (already times speed); the engine's frame calls it, after
+        // the scripts' Update, for each enabled animator on an active object. A played or triggered
+        // state is entered (the current one left first); else a bool state whose bool is false or a
+        // timed state whose time is up is left, or the current state is updated; in no state, the
+        // first state whose bool is true is entered.
+        internal void Advance(float deltaTime)
+        {
+            int drops = playback.drops;
+            AnimatorState next = playback.played;
+            float startTime = next != null ? playback.playedTime * next.length : 0f;
+            playback.played = null;
+            if (next == null)
+            {
+                next = states.FirstOrDefault(s => !string.IsNullOrEmpty(s.trigger) && IsSet(s.trigger));
+                if (next != null)
+                {
+                    parameters.Remove(StringToHash(next.trigger));
+                }
+            }
+            AnimatorState current = playback.current;
+            if (next != null)
+            {
+                Leave();
+                if (drops == playback.drops)
+                {
+                    Enter(next, startTime);
+                }
+                return;
+            }
+            if (current != null)
+            {
+                playback.time += deltaTime;
+                bool boolOff = !string.IsNullOrEmpty(current.@bool) && !IsSet(current.@bool);
+                // (a hair's tolerance: a length of n frames ends on the n-th frame despite float sums)
+                bool timeUp = current.length > 0f && playback.time >= current.length - TimeTolerance;
+                if (boolOff || timeUp)
+                {
+                    Leave();
+                }
+                else
+                {
+                    Call(current, (behaviour, info) => behaviour.OnStateUpdate(this, info, 0));
+                    return;
+                }
+            }
+            if (playback.current == null && drops == playback.drops)
+            {
+                AnimatorState byBool = states.FirstOrDefault(s => !string.IsNullOrEmpty(s.@bool) && IsSet(s.@bool));
+                if (byBool != null)
+                {
+                    Enter(byBool, 0f);
+                }
+            }
+        }
+
+        // Disabled (the animator or its object): no state, without callbacks, and no parameters.
+        internal void Drop()
+        {
+            playback.current = null;
+            playback.played = null;
+            playback.time = 0f;
+            playback.drops++;
+            parameters.Clear();
+        }
+
+        // Destroyed: the behaviour instances go with it (returned so the engine forgets them).
+        internal List<StateMachineBehaviour> Release()
+        {
+            Drop();
+            List<StateMachineBehaviour> instances = playback.behaviours.Values.SelectMany(list => list).ToList();
+            playback.behaviours.Clear();
+            return instances;
+        }
+
+        private bool IsSet(string parameter)
+        {
+            object value;
+            return parameters.TryGetValue(StringToHash(parameter), out value) && value is bool on && on;
+        }
+
+        private AnimatorStateInfo Info(AnimatorState state)
+        {
+            float normalizedTime = state.length > 0f ? playback.time / state.length : 0f;
+            return new AnimatorStateInfo(StringToHash(BaseLayer + state.name), normalizedTime);
+        }
+
+        private void Enter(AnimatorState state, float time)
+        {
+            playback.current = state;
+            playback.time = time;
+            Call(state, (behaviour, info) => behaviour.OnStateEnter(this, info, 0));
+        }
+
+        private void Leave()
+        {
+            AnimatorState state = playback.current;
+            if (state == null)
+            {
+                return;
+            }
+            AnimatorStateInfo info = Info(state);
+            playback.current = null;
+            Call(state, info, (behaviour, stateInfo) => behaviour.OnStateExit(this, stateInfo, 0));
+        }
+
+        private void Call(AnimatorState state, Action<StateMachineBehaviour, AnimatorStateInfo> callback)
+        {
+            Call(state, Info(state), callback);
+        }
+
+        private void Call(AnimatorState state, AnimatorStateInfo info, Action<StateMachineBehaviour, AnimatorStateInfo> callback)
+        {
+            List<StateMachineBehaviour> instances;
+            if (!Behaviours().TryGetValue(state, out instances))
+            {
+                return;
+            }
+            foreach (StateMachineBehaviour behaviour in instances.ToList())
+            {
+                try
+                {
+                    callback(behaviour, info);
+                }
+                catch (Exception e)
+                {
+                    Engine.LogException(e);
+                }
+            }
+        }
+
+        // The behaviours by state: this animator's own instances, made when first needed (again if
+        // the engine's Reset has destroyed them), as ScriptableObject.CreateInstance makes them.
+        private Dictionary<AnimatorState, List<StateMachineBehaviour>> Behaviours()
+        {
+            Dictionary<AnimatorState, List<StateMachineBehaviour>> byState = playback.behaviours;
+            if (byState.Count == states.Count && byState.Values.All(list => list.All(IsAlive)))
+            {
+                return byState;
+            }
+            byState.Clear();
+            foreach (AnimatorState state in states)
+            {
+                var instances = new List<StateMachineBehaviour>();
+                foreach (string className in state.behaviours ?? new List<string>())
+                {
+                    Type type = PrefabReader.FindType(className);
+                    if (type == null || !typeof(StateMachineBehaviour).IsAssignableFrom(type) || type.IsAbstract)
+                    {
+                        Debug.LogError("[Animator] " + name + ": no StateMachineBehaviour type " + className);
+                        continue;
+                    }
+                    var instance = (StateMachineBehaviour)Activator.CreateInstance(type, true);
+                    Engine.ScriptableObjectCreated(instance);
+                    instances.Add(instance);
+                }
+                byState[state] = instances;
+            }
+            return byState;
+        }
+
+        private sealed class Playback
+        {
+            public AnimatorState current;
+            public float time;
+            public AnimatorState played;
+            public float playedTime;
+            public int drops;
+            public readonly Dictionary<AnimatorState, List<StateMachineBehaviour>> behaviours = new Dictionary<AnimatorState, List<StateMachineBehaviour>>();
+        }
+    }
+
+    // A state of an Animator's controller: entered by its trigger, or while its bool is true; a
+    // length in seconds ends it by itself (0: it does not end); its StateMachineBehaviours by class name.
+    [Serializable]
+    public class AnimatorState
+    {
+        public string name;
+        public string trigger;
+        public string @bool;
+        public float length;
+        public List<string> behaviours = new List<string>();
     }
 
     public struct AnimatorStateInfo

@@ -1,7 +1,9 @@
 // Stand-in for the Unity player loop (Unity engine): it keeps the scene's objects, sends the
 // messages Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy,
 // OnApplicationPause and OnApplicationQuit (found by name on the most derived type, any access
-// level), runs coroutines, destroys objects at the end of the frame and loads scenes.
+// level), runs coroutines, destroys objects at the end of the frame and loads scenes. Each fixed
+// step moves the Rigidbody2D bodies and sends the 2D trigger messages; each frame, after Update,
+// advances the Animators' states.
 // One frame is 1/50 s of real time; the game's clock (Time) moves by that times Time.timeScale.
 // A host (the player or a test) calls Reset, then RegisterScene / LoadScene, then Frame or Run.
 using System;
@@ -24,6 +26,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
         private static readonly List<KeyValuePair<string, AsyncOperation>> pendingScenes = new List<KeyValuePair<string, AsyncOperation>>();
         private static readonly List<ScriptableObject> scriptableObjects = new List<ScriptableObject>();
+        private static readonly List<KeyValuePair<Collider2D, Collider2D>> contacts = new List<KeyValuePair<Collider2D, Collider2D>>();
         private static List<Action> nextFrame = new List<Action>();
         private static float fixedTimeAccumulator;
 
@@ -57,6 +60,7 @@ namespace UnityEngine
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
+            contacts.Clear();
             destroyQueue.Clear();
             sceneBuilders.Clear();
             pendingScenes.Clear();
@@ -134,12 +138,14 @@ namespace UnityEngine
                 {
                     body.Simulate(FrameSeconds);
                 }
+                SendTriggerContacts();
             }
 
             SendToStarted("Update");
             RunNextFrameCalls();
             RunCoroutines(false);
             TweenUpdate?.Invoke();
+            AdvanceAnimators();
             RunStarts();
             SendToStarted("LateUpdate");
             RunCoroutines(true);
@@ -179,6 +185,18 @@ namespace UnityEngine
                 if (b.started && IsAlive(b) && b.isActiveAndEnabled)
                 {
                     Send(b, message);
+                }
+            }
+        }
+
+        // Each enabled animator on an active object advances by the frame's time times its speed.
+        private static void AdvanceAnimators()
+        {
+            foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+            {
+                if (IsAlive(animator) && animator.isActiveAndEnabled)
+                {
+                    animator.Advance(Time.deltaTime * animator.speed);
                 }
             }
         }
@@ -338,6 +356,10 @@ namespace UnityEngine
             }
             foreach (GameObject node in ActiveSubtree(go))
             {
+                if (!active)
+                {
+                    node.components.OfType<Animator>().ToList().ForEach(animator => animator.Drop());
+                }
                 foreach (MonoBehaviour b in node.components.OfType<MonoBehaviour>().ToList())
                 {
                     if (!IsAlive(b))
@@ -369,6 +391,10 @@ namespace UnityEngine
 
         internal static void BehaviourEnabledChanged(Behaviour behaviour, bool enabled)
         {
+            if (!enabled && behaviour is Animator animator)
+            {
+                animator.Drop();
+            }
             var b = behaviour as MonoBehaviour;
             if (b == null || !b.awoken || !b.gameObject.activeInHierarchy)
             {
@@ -407,6 +433,7 @@ namespace UnityEngine
                 {
                     foreach (Component c in node.components)
                     {
+                        ReleaseAnimator(c);
                         c.isDestroyed = true;
                     }
                     node.isDestroyed = true;
@@ -420,6 +447,7 @@ namespace UnityEngine
                 {
                     DestroyBehaviour(b);
                 }
+                ReleaseAnimator(component);
                 component.isDestroyed = true;
                 component.gameObject.components.Remove(component);
                 return;
@@ -435,6 +463,19 @@ namespace UnityEngine
                 result.AddRange(result[i].transform.children.Select(child => child.gameObject));
             }
             return result;
+        }
+
+        // A destroyed animator's StateMachineBehaviour instances are destroyed with it.
+        private static void ReleaseAnimator(Component component)
+        {
+            if (component is Animator animator && !animator.isDestroyed)
+            {
+                foreach (StateMachineBehaviour behaviour in animator.Release())
+                {
+                    behaviour.isDestroyed = true;
+                    scriptableObjects.Remove(behaviour);
+                }
+            }
         }
 
         private static void DestroyBehaviour(MonoBehaviour b)
@@ -523,6 +564,102 @@ namespace UnityEngine
         {
             Exceptions.Add(e);
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+        }
+
+        #endregion
+
+        #region trigger contacts
+
+        /// <summary>One fixed step's 2D trigger contacts, after the bodies have moved: two active, enabled
+        /// colliders on different objects, not under the same Rigidbody2D, at least one under a Rigidbody2D
+        /// and at least one a trigger, whose boxes overlap. OnTriggerEnter2D(other) goes to the scripts on
+        /// each collider's object (disabled ones too, as in Unity) on the first step, OnTriggerStay2D on the
+        /// next ones, OnTriggerExit2D when they part. A pair with a collider gone, disabled or inactive is
+        /// dropped without a message. Colliders go in the scene's order, so a run is the same every time.</summary>
+        private static void SendTriggerContacts()
+        {
+            var colliders = new List<Collider2D>();
+            foreach (GameObject go in SceneObjects().Where(go => go.activeInHierarchy))
+            {
+                colliders.AddRange(go.components.OfType<Collider2D>().Where(c => IsAlive(c) && c.enabled));
+            }
+            var touching = new List<KeyValuePair<Collider2D, Collider2D>>();
+            var bodies = colliders.Select(c => c.GetComponentInParent<Rigidbody2D>()).ToList();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider2D a = colliders[i];
+                    Collider2D b = colliders[j];
+                    if (a.gameObject == b.gameObject || (bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j]
+                        || (!a.isTrigger && !b.isTrigger) || !a.Overlaps(b))
+                    {
+                        continue;
+                    }
+                    touching.Add(new KeyValuePair<Collider2D, Collider2D>(a, b));
+                }
+            }
+            foreach (var pair in contacts.ToList())
+            {
+                if (!InContact(pair.Key) || !InContact(pair.Value))
+                {
+                    contacts.Remove(pair);
+                }
+                else if (!touching.Any(t => IsPair(t, pair)))
+                {
+                    contacts.Remove(pair);
+                    SendTrigger(pair, "OnTriggerExit2D");
+                }
+            }
+            foreach (var pair in touching)
+            {
+                if (!InContact(pair.Key) || !InContact(pair.Value))
+                {
+                    continue;
+                }
+                if (contacts.Any(c => IsPair(c, pair)))
+                {
+                    SendTrigger(pair, "OnTriggerStay2D");
+                }
+                else
+                {
+                    contacts.Add(pair);
+                    SendTrigger(pair, "OnTriggerEnter2D");
+                }
+            }
+        }
+
+        private static bool InContact(Collider2D collider)
+        {
+            return IsAlive(collider) && collider.isActiveAndEnabled;
+        }
+
+        private static bool IsPair(KeyValuePair<Collider2D, Collider2D> a, KeyValuePair<Collider2D, Collider2D> b)
+        {
+            return (ReferenceEquals(a.Key, b.Key) && ReferenceEquals(a.Value, b.Value))
+                || (ReferenceEquals(a.Key, b.Value) && ReferenceEquals(a.Value, b.Key));
+        }
+
+        // Both sides of a pair get the message, the second even if the first one's script has just
+        // disabled a collider (not if it destroyed one at once).
+        private static void SendTrigger(KeyValuePair<Collider2D, Collider2D> pair, string message)
+        {
+            SendTrigger(pair.Key, pair.Value, message);
+            if (IsAlive(pair.Key) && IsAlive(pair.Value))
+            {
+                SendTrigger(pair.Value, pair.Key, message);
+            }
+        }
+
+        private static void SendTrigger(Collider2D collider, Collider2D other, string message)
+        {
+            foreach (MonoBehaviour b in collider.gameObject.components.OfType<MonoBehaviour>().ToList())
+            {
+                if (IsAlive(b) && b.awoken)
+                {
+                    Send(b, message, other);
+                }
+            }
         }
 
         #endregion

@@ -389,6 +389,9 @@ namespace UnityEngine
                 case CanvasGroup group:
                     state += " alpha=" + Number(group.alpha) + (group.interactable ? string.Empty : " (not interactable)");
                     break;
+                case Animator animator:
+                    state += animator.StateName != null ? " state=" + animator.StateName : string.Empty;
+                    break;
             }
             if (component is Selectable selectable && !selectable.interactable)
             {

@@ -18,6 +18,7 @@
 //     field's type picks the GameObject, its Transform or its first component of that type;
 //   - {"$asset": "modules/audio.manager"}: another Resources asset (a prefab gives its template for
 //     GameObject/Object fields, else that component on its root);
+//   - an AudioClip or AnimationClip field as a number: a blank clip that long in seconds ("targetAudioClip": 1.5);
 //   - a UnityEvent (Button.onClick, Toggle.onValueChanged): [{"target": "A/B", "component": "Class",
 //     "method": "Name", "argument": 1}], target a path like $ref (no component: the GameObject),
 //     argument a number, string or bool, or null (none; a Toggle's new value for a bool method).
@@ -27,6 +28,14 @@
 //   carrying that component (TMP_Text: TextMeshPro) — missing art is a blank placeholder.
 //   The template is outside the scene (no messages, not found by FindObjectOfType, kept across
 //   scene loads); Object.Instantiate clones it into the scene.
+//   An Animator lists its states (Components.cs; the engine steps them each frame after Update):
+//     {"type": "UnityEngine.Animator", "fields": {"states": [{"name": "Running", "bool": "Running"},
+//       {"name": "Jump", "trigger": "Jump", "length": 0.4, "behaviours": ["UnitJumpAnimationBehaviour"]}]}}
+//   trigger: the trigger parameter that enters the state; bool: the bool parameter that keeps it (true
+//   enters it when in no state); length: seconds until it ends by itself (0: never); behaviours: the
+//   StateMachineBehaviour classes that each animator instance makes its own of.
+//   A 2D trigger box: {"type": "UnityEngine.Collider2D", "fields": {"size": [w, h], "isTrigger": true}}
+//   (centred on its object, scaled by its scale; Engine.cs sends the trigger messages).
 //
 // <path>.asset, a ScriptableObject: { "type": "NSLocalizationSettings", "fields": { ... } } with the
 // same values except $ref; created, its fields set, then sent Awake and OnEnable.
@@ -259,6 +268,14 @@ namespace UnityEngine
                     items.Add(Convert(item, type.GetGenericArguments()[0], context));
                 }
                 return items;
+            }
+            if (type == typeof(AudioClip) && (token.Type == JTokenType.Integer || token.Type == JTokenType.Float))
+            {
+                return new AudioClip { length = (float)token };
+            }
+            if (type == typeof(AnimationClip) && (token.Type == JTokenType.Integer || token.Type == JTokenType.Float))
+            {
+                return new AnimationClip { length = (float)token };
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
