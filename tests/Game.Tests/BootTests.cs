@@ -1,41 +1,10 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // The game booted as the player boots it: scene.map, then typed commands.
-public class BootTests : System.IDisposable
+public class BootTests : PlayedGame
 {
-    private readonly string savePath = Path.Combine(Path.GetTempPath(), "program-boot-" + System.Guid.NewGuid().ToString("N"));
-
-    public BootTests()
-    {
-        Application.persistentDataPath = savePath;
-        Start();
-    }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        if (Directory.Exists(savePath))
-        {
-            Directory.Delete(savePath, true);
-        }
-    }
-
-    private static void Start()
-    {
-        Engine.Reset();
-        SceneMap.Register();
-        Engine.LoadScene(SceneMap.Name);
-        Player.Execute("wait 8");
-    }
-
-    private static string Text(string path)
-    {
-        return Engine.FindByPath(path).GetComponent<TMPro.TMP_Text>().text;
-    }
-
     private static string Localized(string key)
     {
         return LocalizationService.Instance.Manager.GetTextByUid(key, "no text");

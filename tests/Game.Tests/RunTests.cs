@@ -1,39 +1,13 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Delivery runs played as the player plays them: Start on the map, then the finger on the game field.
-public class RunTests : IDisposable
+public class RunTests : PlayedGame
 {
     private const string Field = "StreetController(Clone)/GameField";
     private const string Result = "UIManager/ResultDefaultWindow/";
-
-    private readonly string savePath = Path.Combine(Path.GetTempPath(), "program-run-" + Guid.NewGuid().ToString("N"));
-
-    public RunTests()
-    {
-        Application.persistentDataPath = savePath;
-        Start();
-    }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        if (Directory.Exists(savePath))
-        {
-            Directory.Delete(savePath, true);
-        }
-    }
-
-    private static void Start()
-    {
-        Engine.Reset();
-        SceneMap.Register();
-        Engine.LoadScene(SceneMap.Name);
-        Player.Execute("wait 8");
-    }
 
     private static GameSessionController Session
     {
@@ -48,11 +22,6 @@ public class RunTests : IDisposable
     private static Order RunOrder
     {
         get { return Session.ActiveSession.CurrentOrder; }
-    }
-
-    private static string Text(string path)
-    {
-        return Engine.FindByPath(path).GetComponent<TMPro.TMP_Text>().text;
     }
 
     private static void Until(Func<bool> done, float seconds)
@@ -73,11 +42,10 @@ public class RunTests : IDisposable
         ProfileService.Current.CurrentPlayerLevel.CurrentExp = exp;
         Player.Execute("quit");
         Start();
-        Order order = ProfileService.Current.ActiveOrders[0];
         Player.Execute("click StageMarker(Clone)");
         Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
         Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
-        return order;
+        return RunOrder;
     }
 
     // The hero crosses the order's last street: the finger lifted from the start.
