@@ -1,10 +1,13 @@
+using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
-// A game started as the player starts it (scene.map, then typed commands), on its own save folder.
-public abstract class PlayedGame : System.IDisposable
+// A game started as the player starts it (scene.map, then typed commands), on its own save folder,
+// and the steps of a delivery run that several tests take.
+public abstract class PlayedGame : IDisposable
 {
-    private readonly string savePath = Path.Combine(Path.GetTempPath(), "program-test-" + System.Guid.NewGuid().ToString("N"));
+    private readonly string savePath = Path.Combine(Path.GetTempPath(), "program-test-" + Guid.NewGuid().ToString("N"));
 
     protected PlayedGame()
     {
@@ -33,4 +36,61 @@ public abstract class PlayedGame : System.IDisposable
     {
         return Engine.FindByPath(path).GetComponent<TMPro.TMP_Text>().text;
     }
+
+    #region A delivery run
+
+    protected const string Field = "StreetController(Clone)/GameField";
+    protected const string Result = "UIManager/ResultDefaultWindow/";
+
+    protected static GameSessionController Session
+    {
+        get { return GameSessionService.Instance.Manager; }
+    }
+
+    protected static UnitController Hero
+    {
+        get { return Session.ActiveStreetController.CurrentUnitController; }
+    }
+
+    protected static Order RunOrder
+    {
+        get { return Session.ActiveSession.CurrentOrder; }
+    }
+
+    protected static void Until(Func<bool> done, float seconds)
+    {
+        for (int frame = 0; frame < seconds * 50 && !done(); frame++)
+        {
+            Engine.Frame();
+        }
+        Assert.True(done());
+    }
+
+    // A profile past both tutorials, then its first order started from its popup.
+    protected static Order StartRunAfterTheTutorial(int coins, int exp)
+    {
+        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
+        ProfileService.Current.TutorialStates["FirstRun"] = true;
+        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
+        ProfileService.Current.CurrentPlayerLevel.CurrentExp = exp;
+        Player.Execute("quit");
+        Start();
+        Player.Execute("click StageMarker(Clone)");
+        Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
+        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
+        return RunOrder;
+    }
+
+    // The hero crosses the order's last street: the finger lifted from the start.
+    protected static void DeliverTheLastStreet()
+    {
+        Player.Execute("wait 2");
+        RunOrder.CurrentStreetsAmount = RunOrder.TargetStreetsAmount - 1;
+        Player.Execute("down " + Field);
+        Player.Execute("up " + Field);
+        Until(() => IWUIManager.Instance.GetShowedWindowByName("ResultDefaultWindow") != null, 10);
+        Player.Execute("wait 3");
+    }
+
+    #endregion
 }

@@ -6,59 +6,6 @@ using Xunit;
 // Delivery runs played as the player plays them: Start on the map, then the finger on the game field.
 public class RunTests : PlayedGame
 {
-    private const string Field = "StreetController(Clone)/GameField";
-    private const string Result = "UIManager/ResultDefaultWindow/";
-
-    private static GameSessionController Session
-    {
-        get { return GameSessionService.Instance.Manager; }
-    }
-
-    private static UnitController Hero
-    {
-        get { return Session.ActiveStreetController.CurrentUnitController; }
-    }
-
-    private static Order RunOrder
-    {
-        get { return Session.ActiveSession.CurrentOrder; }
-    }
-
-    private static void Until(Func<bool> done, float seconds)
-    {
-        for (int frame = 0; frame < seconds * 50 && !done(); frame++)
-        {
-            Engine.Frame();
-        }
-        Assert.True(done());
-    }
-
-    // A profile past both tutorials, then its first order started from its popup.
-    private static Order StartRunAfterTheTutorial(int coins, int exp)
-    {
-        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
-        ProfileService.Current.TutorialStates["FirstRun"] = true;
-        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
-        ProfileService.Current.CurrentPlayerLevel.CurrentExp = exp;
-        Player.Execute("quit");
-        Start();
-        Player.Execute("click StageMarker(Clone)");
-        Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
-        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
-        return RunOrder;
-    }
-
-    // The hero crosses the order's last street: the finger lifted from the start.
-    private static void DeliverTheLastStreet()
-    {
-        Player.Execute("wait 2");
-        RunOrder.CurrentStreetsAmount = RunOrder.TargetStreetsAmount - 1;
-        Player.Execute("down " + Field);
-        Player.Execute("up " + Field);
-        Until(() => IWUIManager.Instance.GetShowedWindowByName("ResultDefaultWindow") != null, 10);
-        Player.Execute("wait 3");
-    }
-
     [Fact]
     public void FirstRunTutorialPlaysTheFirstOrderToItsDelivery()
     {
