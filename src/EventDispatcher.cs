@@ -8,7 +8,6 @@ public class EventDispatcher
         public Delegate Handler;
         public ListnerPriority Priority;
         public Action<GameEvent> Invoke;
-        public bool IsRemoved;
     }
 
     private static EventDispatcher instance;
@@ -59,11 +58,13 @@ public class EventDispatcher
         int index = list.FindIndex(l => l.Priority == priority && l.Handler.Equals(handler));
         if (index >= 0)
         {
-            list[index].IsRemoved = true;
             list.RemoveAt(index);
         }
     }
 
+    // Every listener there when the raise begins gets the event, even one removed by an earlier
+    // listener of the same raise (as a C# event's invocation list): a dead hero's revive handler
+    // still refills the health that the HUD shows after the street has pooled that hero.
     public void Raise(GameEvent gameEvent)
     {
         List<Listener> list;
@@ -73,10 +74,7 @@ public class EventDispatcher
         }
         foreach (Listener listener in list.ToArray())
         {
-            if (!listener.IsRemoved)
-            {
-                listener.Invoke(gameEvent);
-            }
+            listener.Invoke(gameEvent);
         }
     }
 }

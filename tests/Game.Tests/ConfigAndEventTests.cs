@@ -50,7 +50,7 @@ public class ConfigAndEventTests
         EventDispatcher.Instance.Raise(new MapClickEvent());
         EventDispatcher.Instance.Raise(new MapClickEvent());
 
-        Assert.Equal(new[] { "high", "normal", "high" }, calls);
+        Assert.Equal(new[] { "high", "normal", "low", "high" }, calls);
         EventDispatcher.Instance.RemoveListener(high, ListnerPriority.High);
     }
 }

@@ -76,6 +76,7 @@ public class ReviveTests : PlayedGame
         Assert.Equal(100, Hero.CurrentUnit.Health);
         Player.Execute("wait 3");
         Assert.False(ambulance.activeInHierarchy);
+        Assert.Equal(1f, Engine.FindByPath("UIManager/GameFieldWindow/Health/Bar/fillImage").GetComponent<UnityEngine.UI.Image>().fillAmount);
 
         int street = RunOrder.CurrentStreetsAmount;
         Player.Execute("down " + Field);
