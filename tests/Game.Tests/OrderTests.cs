@@ -1,0 +1,211 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The map's orders as the player meets them: a delivered order's next one cooling down (a rewarded video
+// or the wait ends it), an order of a food no hired hero cooks (OrderAlertWindow: hire that hero, or
+// replace the order), and the rules beneath: who can deliver what, and the replaced order's reward.
+public class OrderTests : PlayedGame
+{
+    private const string Popup = "UIManager/StageInfoPopupWindow/Content/";
+    private const string Alert = "UIManager/OrderAlertWindow/View/";
+    private const string Marker = "StageMarker(Clone)";
+
+    private static OrderManager Orders
+    {
+        get { return OrderService.Instance.Manager; }
+    }
+
+    private static bool IsShown(string window)
+    {
+        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
+    }
+
+    private static bool IsActive(string path)
+    {
+        return Engine.FindByPath(path).activeInHierarchy;
+    }
+
+    private static Order PopupOrder
+    {
+        get { return ((UIStageInfoPopupWindowModel)IWUIManager.Instance.GetShowedWindowByName("StageInfoPopupWindow").WindowController.Model).CurrentOrder; }
+    }
+
+    // The README's first start: the tutorial order delivered, its result claimed and OK, back on the map
+    // with its next order cooling down on the first marker.
+    private static Order DeliverTheTutorialOrderAndBackToTheMap()
+    {
+        Player.Execute("tap");
+        Player.Execute("tap");
+        Player.Execute("wait 2");
+        Player.Execute("click " + Marker);
+        Player.Execute("click " + Popup + "Ready/StartButton");
+        foreach (string command in new[] { "wait 8", "down", "up", "wait 8", "down", "wait 1", "up", "wait 14", "down", "wait 1", "up", "wait 9" })
+        {
+            Player.Execute(command.StartsWith("wait") ? command : command + " " + Field);
+        }
+        Player.Execute("click " + Result + "OrderStatus/View/Claim/ClaimButton");
+        Player.Execute("wait 8");
+        Player.Execute("click " + Result + "Controls/OkButton");
+        Player.Execute("wait 6");
+        return ProfileService.Current.ActiveOrders.Single(order => !order.IsReady());
+    }
+
+    // A profile past both tutorials whose first order is of that food, then Start in that order's popup.
+    private static Order StartAnOrderOf(OrderItemType food, int coins, params string[] hiredUnits)
+    {
+        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
+        ProfileService.Current.TutorialStates["FirstRun"] = true;
+        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
+        ProfileService.Current.ActiveOrders[0].OrderItemType = food;
+        foreach (string unit in hiredUnits)
+        {
+            ProfileService.Current.AddStorageItem(unit, 1);
+        }
+        Player.Execute("quit");
+        Start();
+        Player.Execute("click " + Marker);
+        Order order = PopupOrder;
+        Assert.Equal(food, order.OrderItemType);
+        Player.Execute("click " + Popup + "Ready/StartButton");
+        Player.Execute("wait 1");
+        return order;
+    }
+
+    [Fact]
+    public void AVideoEndsTheCooldownOfTheDeliveredOrdersNextOrder()
+    {
+        Order cooling = DeliverTheTutorialOrderAndBackToTheMap();
+        Assert.True(IsActive(Marker + "/Pin/Disabled"));
+        Assert.False(IsActive(Marker + "/Pin/Normal"));
+        Assert.Matches(@"^0:5\d$", Text(Marker + "/Pin/Disabled/Timer"));
+
+        Player.Execute("click " + Marker);
+        Assert.Same(cooling, PopupOrder);
+        Assert.True(IsActive(Popup + "Waiting"));
+        Assert.False(IsActive(Popup + "Ready"));
+        Assert.Equal("Cooking...", Text(Popup + "Waiting/Label"));
+        Assert.True(Engine.FindByPath(Popup + "Waiting/WatchAdButton").GetComponent<UnityEngine.UI.Button>().interactable);
+        Assert.True(IsActive(Popup + "Waiting/WatchAdButton/Highlight"));
+
+        Player.Execute("click " + Popup + "Waiting/WatchAdButton");
+        Until(() => !IsShown("StageInfoPopupWindow"), 1);
+        Assert.False(cooling.IsReady());
+        Until(() => cooling.IsReady(), 5);
+        Player.Execute("wait 1");
+        Assert.True(IsActive(Marker + "/Pin/Normal"));
+        Assert.False(IsActive(Marker + "/Pin/Disabled"));
+
+        Player.Execute("click " + Marker);
+        Assert.True(IsActive(Popup + "Ready/StartButton"));
+        Assert.False(IsActive(Popup + "Waiting"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACooldownEndsByItselfAfterItsTime()
+    {
+        Order cooling = DeliverTheTutorialOrderAndBackToTheMap();
+        Player.Execute("wait " + (cooling.Cooldown - 10));
+        Assert.False(cooling.IsReady());
+        Assert.True(IsActive(Marker + "/Pin/Disabled"));
+
+        Player.Execute("wait 10");
+        Assert.True(cooling.IsReady());
+        Assert.True(IsActive(Marker + "/Pin/Normal"));
+        Assert.Empty(ProfileService.Current.TimersData.TimersData);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HiringTheHeroWhoCooksTheFoodTakesHisPriceAndSelectsHimForTheOrder()
+    {
+        Order salad = StartAnOrderOf(OrderItemType.Salad, 500);
+        Assert.True(IsShown("OrderAlertWindow"));
+        Assert.False(IsShown("GameFieldWindow"));
+        Assert.NotNull(Engine.FindByPath(Alert + "Unit/Item/Anchor/unit.instructor.preview(Clone)"));
+        Assert.Equal("Hire me to deliver <sprite=3>!", Text(Alert + "Bubble/View/Message"));
+        Assert.Equal("300", Text(Alert + "HireButton/PriceLabel"));
+
+        Player.Execute("click " + Alert + "HireButton");
+        Player.Execute("wait 1");
+        Assert.False(IsShown("OrderAlertWindow"));
+        Assert.Equal(200, (int)ProfileService.Current.CurrentCashes[Currency.Coins].Amount);
+        Assert.Equal(1, (int)ProfileService.Current.GetStorageItemContainer("storageitem/units/Vegan").Amount);
+        Assert.Equal(UnitType.Vegan, ProfileService.Current.SelectedUnit);
+
+        Player.Execute("click " + Marker);
+        Player.Execute("click " + Popup + "Ready/StartButton");
+        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
+        Assert.Same(salad, RunOrder);
+        Assert.Equal("unit.instructor.controller", Hero.name.Replace("(Clone)", string.Empty));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WithTooFewCoinsTheHireSaysSoAndTakesNothing()
+    {
+        StartAnOrderOf(OrderItemType.Salad, 299);
+        Player.Execute("click " + Alert + "HireButton");
+        Assert.True(IsShown("PopupWindow"));
+        Assert.Equal("NOT ENOUGH COINS", Text("UIManager/PopupWindow/View/TitleLabel"));
+        Assert.Equal(299, (int)ProfileService.Current.CurrentCashes[Currency.Coins].Amount);
+        Assert.False(UnitsService.Instance.Manager.IsInTeam(UnitsService.Instance.Manager.GetUnitWithItemSkill(OrderItemType.Salad)));
+        Assert.Equal(UnitType.Raccoon, ProfileService.Current.SelectedUnit);
+
+        Player.Execute("click UIManager/PopupWindow/View/NoButton");
+        Player.Execute("wait 1");
+        Assert.False(IsShown("PopupWindow"));
+        Assert.True(IsShown("OrderAlertWindow"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ReplaceConfirmedPutsANewOrderTheTeamCanCookOnTheMap()
+    {
+        Order salad = StartAnOrderOf(OrderItemType.Salad, 0);
+        Player.Execute("click " + Alert + "ReplaceButton");
+        Assert.Equal("Nobody in your team can cook this. Replace it with an order you can deliver?", Text("UIManager/PopupWindow/View/MessageLabel"));
+        Player.Execute("click UIManager/PopupWindow/View/YesButton");
+        Player.Execute("wait 2");
+
+        Assert.False(IsShown("OrderAlertWindow"));
+        Assert.DoesNotContain(salad, ProfileService.Current.ActiveOrders);
+        Order replaced = ProfileService.Current.ActiveOrders[0];
+        Assert.Equal(OrderItemType.Pizza, replaced.OrderItemType);
+        Assert.True(replaced.IsReady());
+        Assert.Contains(Object.FindObjectsOfType<StageMarker>(), marker => marker.CurrentOrder == replaced);
+
+        Player.Execute("click " + Marker);
+        Player.Execute("click " + Popup + "Ready/StartButton");
+        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
+        Assert.Same(replaced, RunOrder);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Who can deliver a food is whether its hero is hired; the replaced order is of the last food the team
+    // can deliver, at half the reward an order of its streets pays.
+    [Fact]
+    public void TheReplacedOrderIsOfTheLastFoodTheTeamCooksAtHalfTheReward()
+    {
+        Order sushi = StartAnOrderOf(OrderItemType.Sushi, 0, "storageitem/units/Vegan");
+        Assert.True(Orders.IsCanDeliver(OrderItemType.Pizza));
+        Assert.True(Orders.IsCanDeliver(OrderItemType.Salad));
+        Assert.False(Orders.IsCanDeliver(OrderItemType.Sushi));
+        Assert.True(IsShown("OrderAlertWindow"));
+        Assert.NotNull(Engine.FindByPath(Alert + "Unit/Item/Anchor/unit.ninja.preview(Clone)"));
+
+        Player.Execute("click " + Alert + "ReplaceButton");
+        Player.Execute("click UIManager/PopupWindow/View/YesButton");
+        Player.Execute("wait 2");
+
+        Order replaced = ProfileService.Current.ActiveOrders[0];
+        Assert.NotSame(sushi, replaced);
+        Assert.Equal(OrderItemType.Salad, replaced.OrderItemType);
+        Region region = RegionService.Instance.Manager.GetStorageItem(replaced.RegionUid);
+        int fullReward = Orders.GetReward(region, Orders.GetOrdersDataByType(OrderItemType.Salad)[0], replaced.TargetStreetsAmount).Amount;
+        Assert.Equal(Mathf.RoundToInt(fullReward * 0.5f), replaced.Reward.Amount);
+        Assert.True(replaced.Reward.Amount < fullReward);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
