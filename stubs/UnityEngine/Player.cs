@@ -11,6 +11,8 @@
 //   up PATH         pointer up (and click when `down` pressed the same object), a frame
 //   drag PATH DX DY pointer down, a frame; begin drag, then the finger moves by DX, DY pixels in 5
 //                   steps (drag, a frame each); pointer up and end drag, a frame
+//   pinch D         two fingers on the screen's centre (Input.touches), a frame; they spread apart by D
+//                   pixels (close for a negative D) in 5 steps, a frame each; both lift, a frame
 //   key NAME        Input.GetKeyUp(KeyCode.NAME) for a frame (Escape is Android's back button)
 //   pause / resume  OnApplicationPause(true) / (false), and a frame after resume
 //   show [PATH]     the active objects under PATH (or every root object) with their components' states
@@ -31,6 +33,7 @@ namespace UnityEngine
     public static class Player
     {
         private const int DragSteps = 5;
+        private const float PinchApart = 200f;
 
         private static GameObject pressed;
         private static bool fingerDown;
@@ -88,6 +91,9 @@ namespace UnityEngine
                     break;
                 case "drag":
                     Drag(rest);
+                    break;
+                case "pinch":
+                    Pinch(rest);
                     break;
                 case "key":
                     KeyCode key;
@@ -243,6 +249,40 @@ namespace UnityEngine
             Frame();
             Lift();
             Handled(handled, "drag", path);
+        }
+
+        // Two fingers PinchApart pixels apart (more when they close), then moved apart by distance.
+        private static void Pinch(string argument)
+        {
+            float distance;
+            if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out distance))
+            {
+                Console.WriteLine("[Player] pinch: D expected");
+                return;
+            }
+            Vector2 center = Center();
+            var half = new Vector2((PinchApart + Math.Max(0f, -distance)) / 2f, 0f);
+            Fingers(center, half, Vector2.zero);
+            Frame();
+            var step = new Vector2(distance / DragSteps / 2f, 0f);
+            for (int i = 0; i < DragSteps; i++)
+            {
+                half = half + step;
+                Fingers(center, half, step);
+                Frame();
+            }
+            Fingers(center, half, Vector2.zero);
+            Input.mouseButtonsUp.Add(0);
+            Frame();
+            Lift();
+        }
+
+        // Input's two touches on either side of center, each moved outwards by step this frame.
+        private static void Fingers(Vector2 center, Vector2 half, Vector2 step)
+        {
+            Input.touches.Clear();
+            Input.touches.Add(new Touch { position = center - half, deltaPosition = Vector2.zero - step });
+            Input.touches.Add(new Touch { position = center + half, deltaPosition = step });
         }
 
         private static GameObject Target(string path, string command)
