@@ -278,19 +278,15 @@ namespace UnityEngine
         public static GameObject FindByPath(string path)
         {
             string[] names = path.Trim('/').Split('/');
-            foreach (GameObject root in SceneObjects().Where(go => go.transform.parent == null && go.name == names[0]))
+            List<Transform> found = SceneObjects().Where(go => go.transform.parent == null && go.name == names[0]).Select(go => go.transform).ToList();
+            for (int i = 1; i < names.Length; i++)
             {
-                Transform current = root.transform;
-                for (int i = 1; i < names.Length && current != null; i++)
-                {
-                    current = current.children.FirstOrDefault(child => child.gameObject.name == names[i]);
-                }
-                if (current != null)
-                {
-                    return current.gameObject;
-                }
+                string name = names[i];
+                found = found.SelectMany(current => current.children.Where(child => child.gameObject.name == name)).ToList();
             }
-            return null;
+            // Of several objects on one path (clones of one name), the first active one, else the first.
+            Transform match = found.FirstOrDefault(current => current.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
+            return match == null ? null : match.gameObject;
         }
 
         private static bool IsAlive(Object o)

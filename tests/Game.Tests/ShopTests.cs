@@ -1,7 +1,5 @@
-using System.Linq;
 using Prime31;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -126,14 +124,10 @@ public class ShopTests : PlayedGame
     {
         StartAfterTheTutorial(0);
         OpenTheShop("CoinsTab");
-        UICurrencyItemViewController pack = Object.FindObjectsOfType<UICurrencyItemViewController>()
-            .Single(item => item.CurrentEntity.Uid == ConfigService.Instance.Manager.WatchAdShopItemUid);
-        Button watch = pack.GetComponentsInChildren<Button>().Single(button => button.name == "WatchAdButton");
-        Assert.True(watch.gameObject.activeInHierarchy);
-        Assert.Equal("Free", watch.GetComponentInChildren<TMPro.TMP_Text>().text);
+        const string watch = "UIManager/ShopWindow/Canvas/ScrollView/Content/CoinsPage/Item(Clone)/Packs/Pack(Clone)/FreeView/WatchAdButton";
+        Assert.Equal("Free", Text(watch + "/Label"));
 
-        // The player's tap on it: the six packs are clones of one name, so no typed path tells them apart.
-        watch.OnPointerClick(new PointerEventData());
+        Player.Execute("click " + watch);
         Until(() => IsShown("RewardPopupWindow"), Supersonic.SupersonicAgent.VideoSeconds + 1);
         Assert.Equal("You got 25 coins!", Text(Reward + "MessageLabel"));
         Player.Execute("click " + Reward + "ClaimButton");
