@@ -49,8 +49,11 @@ namespace UnityEngine.Events
             {
                 MethodInfo[] candidates = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(m => m.Name == method && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1).ToArray();
+                // A call with an argument, like Unity's (which keeps the argument's type), takes the
+                // overload whose parameter is of a constant's kind (number, bool, string, enum).
                 found = parameterCount == 1
-                    ? candidates.FirstOrDefault(m => m.GetParameters().Length == 1)
+                    ? candidates.Where(m => m.GetParameters().Length == 1)
+                        .OrderBy(m => IsConstantType(m.GetParameters()[0].ParameterType) ? 0 : 1).FirstOrDefault()
                     : candidates.FirstOrDefault(m => m.GetParameters().Length == 0) ?? candidates.FirstOrDefault();
             }
             if (found == null)
@@ -81,6 +84,11 @@ namespace UnityEngine.Events
             {
                 Engine.LogException(e.InnerException ?? e);
             }
+        }
+
+        private static bool IsConstantType(Type type)
+        {
+            return type.IsPrimitive || type.IsEnum || type == typeof(string);
         }
     }
 }
