@@ -26,6 +26,14 @@ public class OrderTests : PlayedGame
         return Engine.FindByPath(path).activeInHierarchy;
     }
 
+    // Whether the pin of that order's marker shows that look (Normal or Disabled).
+    private static bool PinShows(Order order, string look)
+    {
+        Transform marker = Object.FindObjectsOfType<StageMarker>().Single(each => each.CurrentOrder == order).transform;
+        Transform pin = marker.Cast<Transform>().Single(child => child.name == "Pin");
+        return pin.Cast<Transform>().Single(child => child.name == look).gameObject.activeInHierarchy;
+    }
+
     private static Order PopupOrder
     {
         get { return ((UIStageInfoPopupWindowModel)IWUIManager.Instance.GetShowedWindowByName("StageInfoPopupWindow").WindowController.Model).CurrentOrder; }
@@ -76,8 +84,8 @@ public class OrderTests : PlayedGame
     public void AVideoEndsTheCooldownOfTheDeliveredOrdersNextOrder()
     {
         Order cooling = DeliverTheTutorialOrderAndBackToTheMap();
-        Assert.True(IsActive(Marker + "/Pin/Disabled"));
-        Assert.False(IsActive(Marker + "/Pin/Normal"));
+        Assert.True(PinShows(cooling, "Disabled"));
+        Assert.False(PinShows(cooling, "Normal"));
         Assert.Matches(@"^0:5\d$", Text(Marker + "/Pin/Disabled/Timer"));
 
         Player.Execute("click " + Marker);
@@ -93,8 +101,8 @@ public class OrderTests : PlayedGame
         Assert.False(cooling.IsReady());
         Until(() => cooling.IsReady(), 5);
         Player.Execute("wait 1");
-        Assert.True(IsActive(Marker + "/Pin/Normal"));
-        Assert.False(IsActive(Marker + "/Pin/Disabled"));
+        Assert.True(PinShows(cooling, "Normal"));
+        Assert.False(PinShows(cooling, "Disabled"));
 
         Player.Execute("click " + Marker);
         Assert.True(IsActive(Popup + "Ready/StartButton"));
@@ -108,11 +116,11 @@ public class OrderTests : PlayedGame
         Order cooling = DeliverTheTutorialOrderAndBackToTheMap();
         Player.Execute("wait " + (cooling.Cooldown - 10));
         Assert.False(cooling.IsReady());
-        Assert.True(IsActive(Marker + "/Pin/Disabled"));
+        Assert.True(PinShows(cooling, "Disabled"));
 
         Player.Execute("wait 10");
         Assert.True(cooling.IsReady());
-        Assert.True(IsActive(Marker + "/Pin/Normal"));
+        Assert.True(PinShows(cooling, "Normal"));
         Assert.Empty(ProfileService.Current.TimersData.TimersData);
         Assert.Empty(Engine.Exceptions);
     }
