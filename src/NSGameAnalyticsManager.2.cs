@@ -517,7 +517,7 @@ public class NSBackendDIItem
 public class NSBackendManager
 {
 	bool isConflictResolved = true;
-	string serverAddress = "https://game-backend.example";
+	string serverAddress = Environment.GetEnvironmentVariable("BACKEND_URL") ?? "https://game-backend.example";
 	int clientVersion = 21;
 	
 	public NSBackendManager ()
