@@ -36,5 +36,11 @@ public class IWUISubWindowController : MonoBehaviour
         return new IWWindowModel();
     }
 
+    // A button on the sub-window shows a window by its name (a persistent call with the name).
+    public void ShowWindow(string windowName)
+    {
+        IWUIManager.Instance.ShowWindow(windowName);
+    }
+
     #endregion
 }
