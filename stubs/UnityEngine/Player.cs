@@ -1,8 +1,9 @@
 // Stand-in for the Unity player's frame loop, input and event system (Unity engine), driven by typed
 // commands, one a line (empty lines and lines starting with '#' are skipped). PATH is GameObject names
-// joined by '/' from a root object (of several objects on one path, the first active one). A finger is pointer 0 at the screen's centre; pointer events go,
-// like Unity's event system, to the first object from PATH up its parents that has an active handler
-// of that kind (every such handler on it). A lifted finger is also Input's mouse button 0 released.
+// joined by '/' from a root object (of several objects on one path, the first active one). A finger is
+// pointer 0 at the screen's centre; pointer events go, like Unity's event system, to the first object
+// from PATH up its parents that has an active handler of that kind (every such handler on it). A
+// lifted finger is also Input's mouse button 0 released.
 //   wait S          S seconds of frames
 //   click PATH      pointer down, a frame, pointer up and click, a frame (a Button runs onClick, a
 //                   Toggle flips, or stays on in its group; both run their persistent calls)

@@ -36,19 +36,10 @@ public class BootTests : PlayedGame
         Assert.Empty(Engine.Exceptions);
     }
 
-    private static void StartAfterTheTutorial(int coins)
-    {
-        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
-        ProfileService.Current.TutorialStates["FirstRun"] = true;
-        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
-        Player.Execute("quit");
-        Start();
-    }
-
     [Fact]
     public void StartAfterTheTutorialShowsTheCityAndKeepsItsOrders()
     {
-        StartAfterTheTutorial(35);
+        MapAfterTheTutorial(35);
 
         Assert.NotNull(IWUIManager.Instance.GetShowedWindowByName("CityWindow"));
         Assert.NotNull(IWUIManager.Instance.GetShowedWindowByName("MainPanelWindow"));
@@ -69,7 +60,7 @@ public class BootTests : PlayedGame
     [Fact]
     public void ClosedPopupLeavesTheShownWindowsAtOnceAndHidesAfterItsDelay()
     {
-        StartAfterTheTutorial(0);
+        MapAfterTheTutorial(0);
         Player.Execute("click StageMarker(Clone)");
         var marker = Object.FindObjectsOfType<StageMarker>().Single(stageMarker => stageMarker.IsSelected);
         var popup = IWUIManager.Instance.GetTopWindow();

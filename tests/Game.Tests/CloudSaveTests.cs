@@ -31,16 +31,6 @@ public class CloudSaveTests : PlayedGame
         get { return NSBackendService.Instance.Manager; }
     }
 
-    private static int Coins
-    {
-        get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
-    }
-
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
     // The server stand-in on a free port, the game pointed at it (for the games started after this).
     private IDisposable StartTheServer()
     {

@@ -11,25 +11,11 @@ public class HeroesAndMissionsTests : PlayedGame
     private const string VeganUid = "storageitem/units/Vegan";
     private const string ThirdMission = "UIManager/MissionsWindow/View/Missions/Mission3/MissionPanelSubWindow(Clone)/View/";
 
-    private static int Coins
-    {
-        get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
-    }
-
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
     // A profile past both tutorials, at this level with these coins, started again on the map.
     private static void MapAfterTheTutorial(int level, int coins)
     {
-        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
-        ProfileService.Current.TutorialStates["FirstRun"] = true;
         ProfileService.Current.CurrentPlayerLevel.CurrentLevel = level;
-        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
-        Player.Execute("quit");
-        Start();
+        MapAfterTheTutorial(coins);
     }
 
     // Which of the four views of the shown hero is on: SelectButton (owned), Selected (owned and
@@ -88,9 +74,7 @@ public class HeroesAndMissionsTests : PlayedGame
         Assert.Equal(UnitType.Vegan, ProfileService.Current.SelectedUnit);
 
         Player.Execute("wait 1");
-        Player.Execute("click StageMarker(Clone)");
-        Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
-        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
+        StartTheFirstMarkersOrder();
         Assert.Equal(UnitType.Vegan, Hero.CurrentUnitType);
         Assert.Empty(Engine.Exceptions);
     }

@@ -20,19 +20,9 @@ public class HousekeepingTests : PlayedGame
     private const string StoreUrl = "https://play.google.com/store/apps/details?id=com.kongregate.mobile.raccoon.google";
     private const string FeedbackUrl = "http://www.kongregate.com/forums/9268-kongregate-published-games";
 
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
     private static string TopWindow
     {
         get { return IWUIManager.Instance.GetTopWindow().WindowName; }
-    }
-
-    private static int Coins
-    {
-        get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
     }
 
     // A profile past both tutorials, started again on the map.
@@ -50,9 +40,7 @@ public class HousekeepingTests : PlayedGame
     {
         Player.Execute("click " + LevelBar);
         Player.Execute("click " + Profile + "ConfigButton");
-        Player.Execute("click StageMarker(Clone)");
-        Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
-        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
+        StartTheFirstMarkersOrder();
         Player.Execute("wait 1");
         Player.Execute("down " + Field);
         Player.Execute("up " + Field);
@@ -161,9 +149,7 @@ public class HousekeepingTests : PlayedGame
         Assert.Equal(2, ProfileService.Current.CurrentPlayerLevel.CurrentLevel);
         Assert.Equal(0, ProfileService.Current.CurrentPlayerLevel.CurrentExp);
 
-        Player.Execute("click StageMarker(Clone)");
-        Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
-        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
+        StartTheFirstMarkersOrder();
         Player.Execute("wait 1");
         Player.Execute("down " + Field);
         Player.Execute("up " + Field);

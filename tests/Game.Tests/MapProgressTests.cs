@@ -15,19 +15,9 @@ public class MapProgressTests : PlayedGame
         get { return ProfileService.Current.GetStorageItemContainer(Pepper).Amount; }
     }
 
-    private static int Coins
-    {
-        get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
-    }
-
     private static RegionController Region(int index)
     {
         return MapController.Instance.RegionControllers[index];
-    }
-
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
     }
 
     // A profile past both tutorials with these values, started again on the map.

@@ -16,16 +16,6 @@ public class OrderTests : PlayedGame
         get { return OrderService.Instance.Manager; }
     }
 
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
-    private static bool IsActive(string path)
-    {
-        return Engine.FindByPath(path).activeInHierarchy;
-    }
-
     // Whether the pin of that order's marker shows that look (Normal or Disabled).
     private static bool PinShows(Order order, string look)
     {

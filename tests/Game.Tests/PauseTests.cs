@@ -9,11 +9,6 @@ public class PauseTests : PlayedGame
     private const string Pause = "UIManager/PauseWindow/View/";
     private const string Popup = "UIManager/PopupWindow/View/";
 
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
     private static void RunAndPause()
     {
         Player.Execute("wait 2");
@@ -103,9 +98,7 @@ public class PauseTests : PlayedGame
         Player.Execute("tap");
         Player.Execute("tap");
         Player.Execute("wait 2");
-        Player.Execute("click StageMarker(Clone)");
-        Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
-        Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
+        StartTheFirstMarkersOrder();
 
         Player.Execute("click UIManager/GameFieldWindow/Top/PauseButton");
         Player.Execute("key Escape");

@@ -37,6 +37,31 @@ public abstract class PlayedGame : IDisposable
         return Engine.FindByPath(path).GetComponent<TMPro.TMP_Text>().text;
     }
 
+    protected static bool IsActive(string path)
+    {
+        return Engine.FindByPath(path).activeInHierarchy;
+    }
+
+    protected static bool IsShown(string window)
+    {
+        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
+    }
+
+    protected static int Coins
+    {
+        get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
+    }
+
+    // A profile past both tutorials with that many coins, started again: on the map.
+    protected static void MapAfterTheTutorial(int coins)
+    {
+        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
+        ProfileService.Current.TutorialStates["FirstRun"] = true;
+        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
+        Player.Execute("quit");
+        Start();
+    }
+
     #region A delivery run
 
     protected const string Field = "StreetController(Clone)/GameField";
@@ -69,12 +94,14 @@ public abstract class PlayedGame : IDisposable
     // A profile past both tutorials, then its first order started from its popup.
     protected static Order StartRunAfterTheTutorial(int coins, int exp)
     {
-        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
-        ProfileService.Current.TutorialStates["FirstRun"] = true;
-        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
         ProfileService.Current.CurrentPlayerLevel.CurrentExp = exp;
-        Player.Execute("quit");
-        Start();
+        MapAfterTheTutorial(coins);
+        return StartTheFirstMarkersOrder();
+    }
+
+    // The first marker's order started from its popup, till its run goes.
+    protected static Order StartTheFirstMarkersOrder()
+    {
         Player.Execute("click StageMarker(Clone)");
         Player.Execute("click UIManager/StageInfoPopupWindow/Content/Ready/StartButton");
         Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
@@ -88,7 +115,7 @@ public abstract class PlayedGame : IDisposable
         RunOrder.CurrentStreetsAmount = RunOrder.TargetStreetsAmount - 1;
         Player.Execute("down " + Field);
         Player.Execute("up " + Field);
-        Until(() => IWUIManager.Instance.GetShowedWindowByName("ResultDefaultWindow") != null, 10);
+        Until(() => IsShown("ResultDefaultWindow"), 10);
         Player.Execute("wait 3");
     }
 

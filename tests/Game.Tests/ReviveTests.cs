@@ -17,11 +17,6 @@ public class ReviveTests : PlayedGame
         get { return ProfileService.Current.GetStorageItemContainer(Medkit).Amount; }
     }
 
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
     // The hero, stopped on the first lane, is hit by a taxi forced onto that lane.
     private static void HitOnTheFirstLane()
     {

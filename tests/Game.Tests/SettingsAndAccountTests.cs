@@ -9,24 +9,9 @@ public class SettingsAndAccountTests : PlayedGame
     private const string Settings = "UIManager/SettingsWindow/View/";
     private const string Reward = "UIManager/RewardPopupWindow/View/";
 
-    private static int Coins
-    {
-        get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
-    }
-
     private static IWAudioManager Audio
     {
         get { return NSAudioService.Instance.Manager; }
-    }
-
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
-    private static bool IsActive(string path)
-    {
-        return Engine.FindByPath(path).activeInHierarchy;
     }
 
     private static bool IsOn(string path)
@@ -35,14 +20,6 @@ public class SettingsAndAccountTests : PlayedGame
     }
 
     // A profile past both tutorials with these coins, started again on the map.
-    private static void MapAfterTheTutorial(int coins)
-    {
-        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
-        ProfileService.Current.TutorialStates["FirstRun"] = true;
-        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
-        Restart();
-    }
-
     private static void Restart()
     {
         Player.Execute("quit");

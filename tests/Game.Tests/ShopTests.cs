@@ -15,28 +15,9 @@ public class ShopTests : PlayedGame
     private const string Reward = "UIManager/RewardPopupWindow/View/";
     private const string Offer = "UIManager/CityWindow/Top/FreeCoins/Reward";
 
-    private static int Coins
-    {
-        get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
-    }
-
     private static int Medkits
     {
         get { return ProfileService.Current.GetStorageItemContainer(ConsumableItemsService.Instance.Manager.GetItemByType(ConsumableItemType.Medkit).Uid).Amount; }
-    }
-
-    private static bool IsShown(string window)
-    {
-        return IWUIManager.Instance.GetShowedWindowByName(window) != null;
-    }
-
-    private static void StartAfterTheTutorial(int coins)
-    {
-        ProfileService.Current.TutorialStates["FirstLaunch"] = true;
-        ProfileService.Current.TutorialStates["FirstRun"] = true;
-        ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
-        Player.Execute("quit");
-        Start();
     }
 
     private static void OpenTheShop(string tab)
@@ -48,7 +29,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void MedkitPackBoughtWithCoinsIsCollectedThroughTheRewardPopup()
     {
-        StartAfterTheTutorial(60);
+        MapAfterTheTutorial(60);
         int medkits = Medkits;
         OpenTheShop("ItemsTab");
         Assert.Equal("60", Text(MedkitPack + "/PriceLabel"));
@@ -71,7 +52,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void UpgradingAPowerUpRaisesItsLevelAndTakesItsPrice()
     {
-        StartAfterTheTutorial(100);
+        MapAfterTheTutorial(100);
         int duration = BonusService.Instance.Manager.GetBonusDuration(BonusType.Carnival);
         OpenTheShop("UpgradesTab");
         Assert.Equal("Carnival", Text(Upgrade + "TitleLabel"));
@@ -88,7 +69,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void CoinPackAddsItsCoinsOnceWhenPaidAndNothingWhenNot()
     {
-        StartAfterTheTutorial(0);
+        MapAfterTheTutorial(0);
         OpenTheShop("CoinsTab");
         Assert.Equal("300", Text(Page + "CoinsPage/Item(Clone)/Packs/Pack(Clone)/AmountLabel"));
 
@@ -122,7 +103,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void FreeVideoPackInTheShopAddsItsCoinsThroughTheRewardPopup()
     {
-        StartAfterTheTutorial(0);
+        MapAfterTheTutorial(0);
         OpenTheShop("CoinsTab");
         const string watch = "UIManager/ShopWindow/Canvas/ScrollView/Content/CoinsPage/Item(Clone)/Packs/Pack(Clone)/FreeView/WatchAdButton";
         Assert.Equal("Free", Text(watch + "/Label"));
@@ -139,7 +120,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void LoginBonusIsCollectedByEitherButtonOfTheRewardPopup()
     {
-        StartAfterTheTutorial(0);
+        MapAfterTheTutorial(0);
         Player.Execute("click UIManager/CityWindow/Top/KongButton");
         Until(() => IsShown("RewardPopupWindow"), 1);
         Assert.Equal("You got 100 coins!", Text(Reward + "MessageLabel"));
@@ -155,7 +136,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void TooFewCoinsForThePriceBuysNothingAndTheNoticeOpensTheCoinsTab()
     {
-        StartAfterTheTutorial(49);
+        MapAfterTheTutorial(49);
         OpenTheShop("UpgradesTab");
         Player.Execute("click " + Upgrade + "UpgradeButton");
         Assert.True(IsShown("PopupWindow"));
@@ -179,7 +160,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void UnclaimedRewardIsKeptAcrossARestartAndShownAgain()
     {
-        StartAfterTheTutorial(60);
+        MapAfterTheTutorial(60);
         int medkits = Medkits;
         OpenTheShop("ItemsTab");
         Player.Execute("click " + MedkitPack);
@@ -200,7 +181,7 @@ public class ShopTests : PlayedGame
     [Fact]
     public void SpecialOfferIsNotOfferedAgainTillAnOrderIsDelivered()
     {
-        StartAfterTheTutorial(0);
+        MapAfterTheTutorial(0);
         Assert.Equal("50", Text(Offer + "/AmountLabel"));
         Player.Execute("click " + Offer + "/WatchAdButton");
         Assert.Equal("Watch a video and get 50 coins!", Text("UIManager/InfoPopupWindow/View/MessageLabel"));
