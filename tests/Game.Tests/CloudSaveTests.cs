@@ -88,6 +88,16 @@ public class CloudSaveTests : PlayedGame
         Player.Execute("wait 2");
     }
 
+    // The first device logged in and its save uploaded at quit, then the second device logged in: it finds that save.
+    private void LogInOnTheFirstDeviceThenTheSecond()
+    {
+        StartOn(firstDevice, 300);
+        LogIn();
+        Player.Execute("quit");
+        StartOn(secondDevice, 50);
+        LogIn();
+    }
+
     [Fact]
     public void LogInSignsInAtTheServerAndPauseUploadsTheProfileThatANewDeviceFinds()
     {
@@ -114,11 +124,7 @@ public class CloudSaveTests : PlayedGame
     {
         using (StartTheServer())
         {
-            StartOn(firstDevice, 300);
-            LogIn();
-            Player.Execute("quit");
-            StartOn(secondDevice, 50);
-            LogIn();
+            LogInOnTheFirstDeviceThenTheSecond();
             Player.Execute("click " + Sync + "Local/KeepButton");
             Player.Execute("wait 2");
             Assert.False(IsShown("SyncProgressWindow"));
@@ -190,11 +196,7 @@ public class CloudSaveTests : PlayedGame
     {
         using (StartTheServer())
         {
-            StartOn(firstDevice, 300);
-            LogIn();
-            Player.Execute("quit");
-            StartOn(secondDevice, 50);
-            LogIn();
+            LogInOnTheFirstDeviceThenTheSecond();
             Assert.True(IsShown("SyncProgressWindow"));
             Player.Execute("quit");
 

@@ -19,7 +19,7 @@ public class SettingsAndAccountTests : PlayedGame
         return Engine.FindByPath(path).GetComponent<Toggle>().isOn;
     }
 
-    // A profile past both tutorials with these coins, started again on the map.
+    // The game quits (and saves) and starts again on the map.
     private static void Restart()
     {
         Player.Execute("quit");
