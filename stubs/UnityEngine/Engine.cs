@@ -278,15 +278,24 @@ namespace UnityEngine
         public static GameObject FindByPath(string path)
         {
             string[] names = path.Trim('/').Split('/');
-            List<Transform> found = SceneObjects().Where(go => go.transform.parent == null && go.name == names[0]).Select(go => go.transform).ToList();
+            List<Transform> found = Named(SceneObjects().Where(go => go.transform.parent == null).Select(go => go.transform), names[0]).ToList();
             for (int i = 1; i < names.Length; i++)
             {
                 string name = names[i];
-                found = found.SelectMany(current => current.children.Where(child => child.gameObject.name == name)).ToList();
+                found = found.SelectMany(current => Named(current.children, name)).ToList();
             }
             // Of several objects on one path (clones of one name), the first active one, else the first.
             Transform match = found.FirstOrDefault(current => current.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
             return match == null ? null : match.gameObject;
+        }
+
+        // A step "Name[n]" is the n-th object of that name among its siblings (1 for the first).
+        private static IEnumerable<Transform> Named(IEnumerable<Transform> siblings, string step)
+        {
+            int open = step.EndsWith("]") ? step.LastIndexOf('[') : -1;
+            string name = open > 0 ? step.Substring(0, open) : step;
+            IEnumerable<Transform> named = siblings.Where(t => t.gameObject.name == name);
+            return open > 0 ? named.Skip(int.Parse(step.Substring(open + 1, step.Length - open - 2)) - 1).Take(1) : named;
         }
 
         private static bool IsAlive(Object o)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's frame loop, input and event system (Unity engine), driven by typed
 // commands, one a line (empty lines and lines starting with '#' are skipped). PATH is GameObject names
-// joined by '/' from a root object (of several objects on one path, the first active one). A finger is
+// joined by '/' from a root object (of several objects on one path, the first active one); a name
+// "Name[n]" is the n-th object of that name among its siblings (1 for the first). A finger is
 // pointer 0 at the screen's centre; pointer events go, like Unity's event system, to the first object
 // from PATH up its parents that has an active handler of that kind (every such handler on it). A
 // lifted finger is also Input's mouse button 0 released.
