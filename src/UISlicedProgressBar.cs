@@ -21,7 +21,7 @@ public class UISlicedProgressBar : MonoBehaviour
             return;
         }
 
-        DOTween.To(() => fillImage.fillAmount, x => fillImage.fillAmount = x, progress, duration).SetId(this);
+        DOTween.To(() => fillImage.fillAmount, x => fillImage.fillAmount = x, progress, duration).SetId(this).SetUpdate(true);
     }
     #endregion
 }
