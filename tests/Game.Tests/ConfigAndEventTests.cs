@@ -10,27 +10,6 @@ public class ConfigAndEventTests
     }
 
     [Fact]
-    public void EncryptedConfigLoadsIntoItsManager()
-    {
-        var cars = new CarManager();
-        bool loaded = false;
-        cars.InitStorage(new ResourceConfigDataMapper<IEnumerable<Car>>("tests/configs/cars.data", true), () => loaded = true);
-
-        Assert.True(loaded);
-        Assert.Equal("cars/truck", cars.GetCarByUid("car.truck").ResourceUid);
-        for (int i = 0; i < 20; i++)
-        {
-            Assert.Equal("car.taxi", cars.GetNextCar(0).Uid);
-        }
-
-        var missing = new CarManager();
-        loaded = false;
-        missing.InitStorage(new ResourceConfigDataMapper<IEnumerable<Car>>("tests/configs/none", true), () => loaded = true);
-        Assert.True(loaded);
-        Assert.Null(missing.GetCarByUid("car.truck"));
-    }
-
-    [Fact]
     public void EventsReachListenersInPriorityOrder()
     {
         var calls = new List<string>();

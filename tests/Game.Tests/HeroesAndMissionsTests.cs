@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The heroes department (browse, select, hire) and the missions (done in a run, claimed in the
@@ -102,8 +103,8 @@ public class HeroesAndMissionsTests : PlayedGame
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void AMissionDoneInARunIsClaimedInTheMissionsWindowAndTheNextOneStaysInItsPlace()
+    // A run in which the hero stops for the fifteenth time (the third mission done), then paused.
+    private static void StopTheFifteenthTimeAndPause()
     {
         ProfileService.Current.MissionsProgress.Progress["mission.fifteenStops"] = 14;
         StartRunAfterTheTutorial(10, 0);
@@ -115,6 +116,12 @@ public class HeroesAndMissionsTests : PlayedGame
         Player.Execute("wait 1");
         Player.Execute("up " + Field);
         Player.Execute("click UIManager/GameFieldWindow/Top/PauseButton");
+    }
+
+    [Fact]
+    public void AMissionDoneInARunIsClaimedInTheMissionsWindowAndTheNextOneStaysInItsPlace()
+    {
+        StopTheFifteenthTimeAndPause();
         Player.Execute("click UIManager/PauseWindow/View/HomeButton");
         Player.Execute("click UIManager/PopupWindow/View/YesButton");
         Player.Execute("wait 6");
@@ -137,5 +144,33 @@ public class HeroesAndMissionsTests : PlayedGame
         Assert.Equal(next, Text(ThirdMission + "TitleLabel"));
         Assert.Equal(1, ProfileService.Current.Statistic.GetStat("missions.completed"));
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // The pause window's bars tween while the run's clock stands; its claim counts the coins on its own
+    // coins panel, and the next mission shows in the claimed one's place.
+    [Fact]
+    public void AMissionDoneInARunIsClaimedInThePauseWindow()
+    {
+        const string paused = "UIManager/PauseWindow/View/Missions/";
+        const string third = paused + "Mission3/MissionPanelSubWindow(Clone)/View/";
+        ProfileService.Current.MissionsProgress.Progress["mission.firstDay"] = 2;
+        StopTheFifteenthTimeAndPause();
+        Player.Execute("wait 1");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("2/3", Text(paused + "Mission1/MissionPanelSubWindow(Clone)/View/ProgressLabel"));
+        Image bar = Engine.FindByPath(paused + "Mission1/MissionPanelSubWindow(Clone)/View/ProgressBar").GetComponentInChildren<Image>();
+        Assert.Equal(2f / 3f, bar.fillAmount, 2);
+
+        int coins = Coins;
+        Player.Execute("click " + third + "Claim/ClaimButton");
+        Player.Execute("wait 1");
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(coins + 60, Coins);
+
+        Player.Execute("click UIManager/PauseWindow/View/ResumeButton");
+        Until(() => !Session.IsPaused, 5);
+        Player.Execute("click UIManager/GameFieldWindow/Top/PauseButton");
+        Assert.Equal(LocalizationService.Instance.Manager.GetTextByUid("mission.enterpreneur", "no text"), Text(third + "TitleLabel"));
+        Assert.False(IsActive(third + "Claim"));
     }
 }

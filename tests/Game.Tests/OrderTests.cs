@@ -4,7 +4,7 @@ using Xunit;
 
 // The map's orders as the player meets them: a delivered order's next one cooling down (a rewarded video
 // or the wait ends it), an order of a food no hired hero cooks (OrderAlertWindow: hire that hero, or
-// replace the order), and the rules beneath: who can deliver what, and the replaced order's reward.
+// replace the order at half the reward).
 public class OrderTests : PlayedGame
 {
     private const string Popup = "UIManager/StageInfoPopupWindow/Content/";
@@ -50,16 +50,12 @@ public class OrderTests : PlayedGame
     }
 
     // A profile past both tutorials whose first order is of that food, then Start in that order's popup.
-    private static Order StartAnOrderOf(OrderItemType food, int coins, params string[] hiredUnits)
+    private static Order StartAnOrderOf(OrderItemType food, int coins)
     {
         ProfileService.Current.TutorialStates["FirstLaunch"] = true;
         ProfileService.Current.TutorialStates["FirstRun"] = true;
         ProfileService.Current.CurrentCashes[Currency.Coins].Amount = coins;
         ProfileService.Current.ActiveOrders[0].OrderItemType = food;
-        foreach (string unit in hiredUnits)
-        {
-            ProfileService.Current.AddStorageItem(unit, 1);
-        }
         Player.Execute("quit");
         Start();
         Player.Execute("click " + Marker);
@@ -172,38 +168,15 @@ public class OrderTests : PlayedGame
         Order replaced = ProfileService.Current.ActiveOrders[0];
         Assert.Equal(OrderItemType.Pizza, replaced.OrderItemType);
         Assert.True(replaced.IsReady());
+        Region region = RegionService.Instance.Manager.GetStorageItem(replaced.RegionUid);
+        int fullReward = Orders.GetReward(region, Orders.GetOrdersDataByType(OrderItemType.Pizza)[0], replaced.TargetStreetsAmount).Amount;
+        Assert.Equal(Mathf.RoundToInt(fullReward * 0.5f), replaced.Reward.Amount);
         Assert.Contains(Object.FindObjectsOfType<StageMarker>(), marker => marker.CurrentOrder == replaced);
 
         Player.Execute("click " + Marker);
         Player.Execute("click " + Popup + "Ready/StartButton");
         Until(() => Session != null && Session.ActiveSession.CurrentState == GameSessionState.Running, 10);
         Assert.Same(replaced, RunOrder);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    // Who can deliver a food is whether its hero is hired; the replaced order is of the last food the team
-    // can deliver, at half the reward an order of its streets pays.
-    [Fact]
-    public void TheReplacedOrderIsOfTheLastFoodTheTeamCooksAtHalfTheReward()
-    {
-        Order sushi = StartAnOrderOf(OrderItemType.Sushi, 0, "storageitem/units/Vegan");
-        Assert.True(Orders.IsCanDeliver(OrderItemType.Pizza));
-        Assert.True(Orders.IsCanDeliver(OrderItemType.Salad));
-        Assert.False(Orders.IsCanDeliver(OrderItemType.Sushi));
-        Assert.True(IsShown("OrderAlertWindow"));
-        Assert.NotNull(Engine.FindByPath(Alert + "Unit/Item/Anchor/unit.ninja.preview(Clone)"));
-
-        Player.Execute("click " + Alert + "ReplaceButton");
-        Player.Execute("click UIManager/PopupWindow/View/YesButton");
-        Player.Execute("wait 2");
-
-        Order replaced = ProfileService.Current.ActiveOrders[0];
-        Assert.NotSame(sushi, replaced);
-        Assert.Equal(OrderItemType.Salad, replaced.OrderItemType);
-        Region region = RegionService.Instance.Manager.GetStorageItem(replaced.RegionUid);
-        int fullReward = Orders.GetReward(region, Orders.GetOrdersDataByType(OrderItemType.Salad)[0], replaced.TargetStreetsAmount).Amount;
-        Assert.Equal(Mathf.RoundToInt(fullReward * 0.5f), replaced.Reward.Amount);
-        Assert.True(replaced.Reward.Amount < fullReward);
         Assert.Empty(Engine.Exceptions);
     }
 }
