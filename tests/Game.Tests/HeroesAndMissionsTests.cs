@@ -146,8 +146,8 @@ public class HeroesAndMissionsTests : PlayedGame
         Assert.Empty(Engine.Exceptions);
     }
 
-    // The pause window's bars tween while the run's clock stands; its claim counts the coins on its own
-    // coins panel, and the next mission shows in the claimed one's place.
+    // The pause window's bars tween while the run's clock stands; its claim pays with no exception (the
+    // window has a coins panel to count on), and the next pause shows the next mission in its place.
     [Fact]
     public void AMissionDoneInARunIsClaimedInThePauseWindow()
     {
