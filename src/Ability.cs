@@ -18,7 +18,7 @@ public class Ability : IStorageItem
     public virtual int GetMultiplierForIndex(int index)
     {
         var clearedIndex = Mathf.Clamp(index, 0, multipliers.Count - 1); // Clamp if index out of range
-        if (multipliers.Count > clearedIndex)
+        if (clearedIndex >= 0 && multipliers.Count > clearedIndex)
         {
             return multipliers[clearedIndex];
         }

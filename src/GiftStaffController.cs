@@ -29,10 +29,10 @@ public class GiftStaffController : IWBaseMonoBehaviour
         Vector3 cameraOffset = IWSingletonMonoBehaviour<MapController>.Instance.MapCamera.ScreenToWorldPoint (new Vector3 ((Screen.width * 0.5f), (Screen.height * 0.5f)));
         cameraOffset = new Vector3 (cameraOffset.x, cameraOffset.y, 0);
 
-        mySequence.Insert (0.8f, CachedTransform.DOScale (Vector3.one, 2f)).SetEase (Ease.Linear);
-        mySequence.Insert (0.8f, CachedTransform.DOMove (CachedTransform.position + Vector3.up * 10, 2f)).SetEase (Ease.Linear);
-        mySequence.Insert (3, CachedTransform.DOMove (cameraOffset, 1.5f)).SetEase (Ease.OutExpo);
-        mySequence.Insert (3, CachedTransform.DOScale (Vector3.one * 2, 1.5f)).SetEase (Ease.OutExpo);
+        mySequence.Insert (0.8f, CachedTransform.DOScale (Vector3.one, 2f).SetEase (Ease.Linear));
+        mySequence.Insert (0.8f, CachedTransform.DOMove (CachedTransform.position + Vector3.up * 10, 2f).SetEase (Ease.Linear));
+        mySequence.Insert (3, CachedTransform.DOMove (cameraOffset, 1.5f).SetEase (Ease.OutExpo));
+        mySequence.Insert (3, CachedTransform.DOScale (Vector3.one * 2, 1.5f).SetEase (Ease.OutExpo));
         mySequence.InsertCallback (3.5f, delegate {
 
             string giftIconPath = string.Empty;
@@ -68,8 +68,8 @@ public class GiftStaffController : IWBaseMonoBehaviour
 
         Sequence mySequence = DOTween.Sequence ();
 
-        mySequence.Insert (0f, CachedTransform.DOMove (defaultPosition, 2f)).SetEase (Ease.OutExpo);
-        mySequence.Insert (0f, CachedTransform.DOScale (Vector3.one, 2f)).SetEase (Ease.OutExpo);
+        mySequence.Insert (0f, CachedTransform.DOMove (defaultPosition, 2f).SetEase (Ease.OutExpo));
+        mySequence.Insert (0f, CachedTransform.DOScale (Vector3.one, 2f).SetEase (Ease.OutExpo));
 
         mySequence.SetId (CachedTransform);
 

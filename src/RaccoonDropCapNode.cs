@@ -55,7 +55,11 @@ public class RaccoonDropCapNode: ActionNode
 
         cachedCapInstance.position = unitController.CachedTransform.position;
 
-        Vector2 direction = (unitController.CachedRigidbody2D.position - (Vector2)unitController.LastRecivedDamage.Sender.position).normalized;
+        Vector2 direction = Vector2.zero;
+        if(unitController.LastRecivedDamage.Sender != null)
+        {
+            direction = (unitController.CachedRigidbody2D.position - (Vector2)unitController.LastRecivedDamage.Sender.position).normalized;
+        }
         Vector2 rotatedDirection = Quaternion.Euler(0,0,-60) * direction;
         Vector2 endPosition = (Vector2)cachedCapInstance.position + rotatedDirection * 1;
         cachedCapInstance.position = endPosition;

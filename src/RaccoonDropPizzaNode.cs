@@ -76,7 +76,11 @@ public class RaccoonDropPizzaNode: ActionNode
 
         cachedPizzaInstance.position = unitController.CachedTransform.position;
 
-        Vector2 direction = (unitController.CachedRigidbody2D.position - (Vector2)unitController.LastRecivedDamage.Sender.position).normalized;
+        Vector2 direction = Vector2.zero;
+        if(unitController.LastRecivedDamage.Sender != null)
+        {
+            direction = (unitController.CachedRigidbody2D.position - (Vector2)unitController.LastRecivedDamage.Sender.position).normalized;
+        }
         Vector2 rotatedDirection = Quaternion.Euler(0,0,UnityEngine.Random.Range(30f, 60f)) * direction;
         Vector2 endPosition = (Vector2)cachedPizzaInstance.position + rotatedDirection * 2.5f;
         cachedPizzaInstance.DOMove(endPosition, 1).SetEase(Ease.OutCubic);

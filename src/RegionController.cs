@@ -374,11 +374,14 @@ public class RegionController : IWBaseMonoBehaviour
             orderMarkerAnchors.Add(anchor);
             IWService<NSPoolService, INSPoolManager>.Instance.Manager.Return(stageMarkers[i].CachedTransform);
         }
+        stageMarkers.Clear();
+        stageMarkersAnchors.Clear();
 
         for(int i = 0; i < rivalMarkers.Count; i++)
         {
             IWService<NSPoolService, INSPoolManager>.Instance.Manager.Return(rivalMarkers[i].CachedTransform);
         }
+        rivalMarkers.Clear();
     }
 
     public virtual void UpdateRegion()

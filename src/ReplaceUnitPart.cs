@@ -28,8 +28,9 @@ public class ReplaceUnitPart : MonoBehaviour
 
 	public virtual void ReplacePart(UnitType currentUnitType)
 	{
-		foreach(Transform child in transform)
+		for(int i = transform.childCount - 1; i >= 0; i--)
 		{
+			Transform child = transform.GetChild(i);
 			if(Application.isPlaying)
 			{
 				Destroy(child.gameObject);

@@ -117,6 +117,7 @@ public class TutorialTrophyNode : BehaviourMachine.ActionNode
     {
         EventDispatcher.Instance.RemoveListener<UnitCrossStreetEvent>(OnUnitCrossStreetEventHandler);
         EventDispatcher.Instance.RemoveListener<TouchDownGameFieldEvent>(OnTouchDownGameFieldEventHandler);
+        DOTween.Kill(self);
     }
 
     public override void Start()

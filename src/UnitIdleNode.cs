@@ -49,7 +49,8 @@ public class UnitIdleNode: ActionNode
 
     public override Status Update()
     {
-        if (IWService<GameSessionService, GameSessionController>.Instance.Manager.ActiveSession.CurrentOrder.IsDelivered)
+        if (IWService<GameSessionService, GameSessionController>.Instance.Manager != null
+        &&  IWService<GameSessionService, GameSessionController>.Instance.Manager.ActiveSession.CurrentOrder.IsDelivered)
         {
             return Status.Success;
         }

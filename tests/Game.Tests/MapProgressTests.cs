@@ -143,7 +143,9 @@ public class MapProgressTests : PlayedGame
         Assert.False(Engine.FindByPath("GameMap(Clone)/Staff/gift.staff.1").activeSelf);
 
         Player.Execute("click gift.box(Clone)");
-        Until(() => IsShown("GiftPopupWindow"), 5);
+        Player.Execute("wait 3");
+        Assert.False(IsShown("GiftPopupWindow")); // the staff flies up first; its popup comes 3.5 s on
+        Until(() => IsShown("GiftPopupWindow"), 1);
         Assert.Equal("NEW ITEM ON THE MAP!", Text("UIManager/GiftPopupWindow/View/TitleLabel"));
         Player.Execute("click UIManager/GiftPopupWindow/View/OkButton");
         Until(() => IsShown("AbilityRewardPopupWindow"), 2);

@@ -14,4 +14,14 @@ public class PlayerLevelTests
         Assert.Equal(10, level.CurrentExp);
         Assert.Equal(13500, level.TargetExp);
     }
+
+    [Fact]
+    public void AnAbilityMultipliesByItsLastMultiplierPastTheEndAndByOneWithNone()
+    {
+        var ability = new Ability();
+        Assert.Equal(1, ability.GetMultiplierForIndex(0));
+
+        ability.Multipliers.AddRange(new[] { 1, 2, 3 });
+        Assert.Equal(3, ability.GetMultiplierForIndex(5));
+    }
 }
