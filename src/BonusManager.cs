@@ -108,7 +108,7 @@ public class BonusManager : DataStorageManager<BonusStorageItem>, IBonusStorageM
         foreach (var bonus in StorageItems)
         {
             var modifier = bonus.BonusConfig.Weight / normalizedWeights;
-            if (lastModifier < target && lastModifier + modifier >= target)
+            if (lastModifier <= target && lastModifier + modifier >= target)
             {
                 return bonus.BonusConfig;
             }

@@ -50,7 +50,7 @@ public class CarManager : DataStorageManager<Car>, ICarManager
         foreach (Car car in filteredCars)
         {
             float newCarWeight = car.Weight / normalizedWeights;
-            if (cumulativeWeight < rnd && cumulativeWeight + newCarWeight >= rnd)
+            if (cumulativeWeight <= rnd && cumulativeWeight + newCarWeight >= rnd)
             {
                 return car;
             }

@@ -52,5 +52,6 @@ public class ItemContainerDestroyNode : ActionNode
 			spriteRenderersContainer.Stop();
 			IWService<NSPoolService, INSPoolManager>.Instance.Manager.Return(self);
 		});
+		sequence.SetId(self);
 	}
 }

@@ -38,11 +38,11 @@ public class ItemContainerIdleNode : ActionNode
 		DOTween.Sequence().InsertCallback(waitDelay,() => 
 		{
 			blackboard.SendEvent(onCompleteEvent.id);
-		});
+		}).SetId(self);
 	}
 
 	public override void End()
 	{
-
+		DOTween.Kill(self);
 	}
 }

@@ -238,7 +238,7 @@ public class OrderManager : DataStorageManager<OrderData>
         if (complexityRangeFrom.ContainsKey(region.RegionLevel) && complexityRangeTo.ContainsKey(region.RegionLevel))
         {
             resultComplexity =
-                UnityEngine.Random.Range(complexityRangeFrom[region.RegionLevel], complexityRangeTo[region.RegionLevel]);
+                UnityEngine.Random.Range(complexityRangeFrom[region.RegionLevel], complexityRangeTo[region.RegionLevel] + 1);
         }
 
         return resultComplexity;

@@ -26,7 +26,7 @@ public class RoadObjectMoveForwardNode : ActionNode
 
     public override void OnDisable()
     {
-        if (roadObjectController.RootAnimator.isInitialized)
+        if (roadObjectController.RootAnimator != null && roadObjectController.RootAnimator.isInitialized)
         {
             roadObjectController.RootAnimator.SetBool("Running", false);
         }

@@ -67,6 +67,8 @@ public class TrophyPackSpawner : RoadObjectSpawner
 		{
 			GetRandomDiscretePositionInRange(-27, 27, 0, 40, 10, currentXPositions, currentYPositions, (randomPos, posX, posY) => 
 			{
+				currentXPositions.Add(posX);
+				currentYPositions.Add(posY);
 				Vector3 randomPositionOnRoadLine = new Vector3(randomPos.x, randomPos.y + roadLine.position.y, 0);
 				CoreObjectController coreObjectController = CreateObjectAt(randomPositionOnRoadLine, roadLine);
 
