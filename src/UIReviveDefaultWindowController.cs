@@ -37,6 +37,11 @@ public class UIReviveDefaultWindowController : IWWindowController
 
             resultDefaultWindowModel.CurrentGameSession = reviveDefaultWindowModel.CurrentGameSession;
 
+            if (resultDefaultWindowModel.OnShowResultEvent != null)
+            {
+                resultDefaultWindowModel.OnShowResultEvent();
+            }
+
             resultDefaultWindow.UpdateWindow();
         }
     }
