@@ -56,6 +56,10 @@ public class NSTextGroupScaler : MonoBehaviour
         if (textGroups == null || textGroups.Length <= 0)
         {
             textGroups = GetComponentsInChildren<NSTextGroup>(false);// we get all active childs
+        }
+
+        if (cachedTextGroups.Count <= 0)
+        {
             for (int i = 0; i < textGroups.Length; i++)
             {
                 var groupId = textGroups[i].GroupId;
