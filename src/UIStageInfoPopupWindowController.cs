@@ -43,6 +43,7 @@ public class UIStageInfoPopupWindowController : UIBubblePopupWindowController
 		ShowAt (marker);
 
 
+		DeselectMarker();
 		selectedStageMarker = marker.GetComponent<StageMarker>();
 		SelectMarker(selectedStageMarker);
 	}
