@@ -13,7 +13,7 @@ public class UIGridLayoutAspectFitter : MonoBehaviour
 	public virtual void Start ()
 	{
 		float currentRatio = (float)Screen.height / (float)Screen.width;
-		float defaultScreenRatio = defaultScreenSize.x / defaultScreenSize.y;
+		float defaultScreenRatio = defaultScreenSize.y / defaultScreenSize.x;
 
 		float scaleFactor = defaultScreenRatio / currentRatio;
         gridLayout.padding.left = (int)(gridLayout.padding.left * scaleFactor);
