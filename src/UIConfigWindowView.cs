@@ -55,7 +55,7 @@ public class UIConfigWindowView : IWUIWindowView
         DOTween.Kill(gameObject, false);
 
         viewAnchor.DOScale(new Vector3(0F, 0F, 0F), 0.2F).SetEase(Ease.InBack).SetId(gameObject);
-        viewAnchorBack.DOFade(0F, 0.2F);
+        viewAnchorBack.DOFade(0F, 0.2F).SetId(gameObject);
         viewAnchorCanvasGroup.DOFade(0F, 0.2F).SetEase(Ease.InExpo).SetId(gameObject);
     }
 

@@ -67,7 +67,7 @@ public class UIDefaultPopupWindowView : IWUIWindowView
         DOTween.Kill(gameObject, false);
 
         this.viewAnchor.DOScale(new Vector3(0F, 0F, 0F), 0.2F).SetEase(Ease.InBack).SetId(gameObject);
-        this.viewAnchorBack.DOFade(0F, 0.2F);
+        this.viewAnchorBack.DOFade(0F, 0.2F).SetId(gameObject);
         this.viewAnchorCanvasGroup.DOFade(0F, 0.2F).SetEase(Ease.InExpo).SetId(gameObject);
     }
 

@@ -36,7 +36,7 @@ public class UIDialogWindowView : IWUIWindowView
         DOTween.Kill(gameObject);
         
         viewAnchor.DOScale(new Vector3 (0.0f, 0.0f, 0.0f), 0.2f).SetEase (Ease.InBack).SetId(this.gameObject);
-        viewAnchorBack.DOFade(0.0f, 0.2f);
+        viewAnchorBack.DOFade(0.0f, 0.2f).SetId(this.gameObject);
         
         viewAnchorCanvasGroup.DOFade(0.0f, 0.2f).SetEase(Ease.InExpo).SetId(this.gameObject);
     }

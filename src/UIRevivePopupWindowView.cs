@@ -49,6 +49,6 @@ public class UIRevivePopupWindowView : IWUIWindowView
 
 		DOTween.Kill(gameObject);
 		viewAnchor.DOScale(new Vector3(0f, 0f, 0f), 0.2f).SetEase(Ease.InBack).SetId(gameObject);
-		viewAnchorBack.DOFade(0f, 0.2f);
+		viewAnchorBack.DOFade(0f, 0.2f).SetId(gameObject);
 	}
 }
