@@ -57,6 +57,7 @@ public class UICityWindowView : IWUIWindowView
                 this.unitItemViewController.InitView(IWService<UnitsService, IUnitsStorageManager>.Instance.Manager.GetUnitsItemByType(IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.SelectedUnit));
             });
             sequence.Append(this.unitAnchor.DOAnchorPos(Vector2.zero, 0.5F).SetEase(Ease.OutExpo));
+            sequence.SetId(this.unitAnchor);
         }
         else
             this.unitItemViewController.InitView(IWService<UnitsService, IUnitsStorageManager>.Instance.Manager.GetUnitsItemByType(IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.SelectedUnit));

@@ -54,6 +54,7 @@ public class UIRewardPopupWindowView : UIInfoPopupWindowView
 			rewardMessageTransform.gameObject.SetActive(true);
 			
 		});
+		sequence.SetId(gameObject);
 	}
 
 	#endregion
