@@ -42,6 +42,7 @@ public class UIOrderProgressViewController : NSUIEntityItemViewController<Order>
         var progress = (float)entity.CurrentStreetsAmount / entity.TargetStreetsAmount;
 
         slicedProgressBar.SetProgress(progress, 0f);
+        streetsLabel.DOKill();
         CurrentRunsAmount = 0;
     }
 
@@ -49,7 +50,8 @@ public class UIOrderProgressViewController : NSUIEntityItemViewController<Order>
     {
         base.UpdateView(entity);
 
-        DOTween.To(()=> CurrentRunsAmount, x=> CurrentRunsAmount = x, entity.CurrentStreetsAmount, 1f);
+        streetsLabel.DOKill();
+        DOTween.To(()=> CurrentRunsAmount, x=> CurrentRunsAmount = x, entity.CurrentStreetsAmount, 1f).SetId(streetsLabel);
 
         var progress = (float)entity.CurrentStreetsAmount / entity.TargetStreetsAmount;
 
