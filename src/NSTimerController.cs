@@ -88,10 +88,10 @@ public class NSTimerController : MonoBehaviour
         TimeSpan span = TimeSpan.FromTicks(GetRemainTicks());
         if (span.Seconds < 10)
         {
-            return string.Format("{0}:0{1}", span.Minutes, span.Seconds);
+            return string.Format("{0}:0{1}", (int)span.TotalMinutes, span.Seconds);
         }
 
-        return string.Format("{0}:{1}", span.Minutes, span.Seconds);
+        return string.Format("{0}:{1}", (int)span.TotalMinutes, span.Seconds);
     }
    
 }
