@@ -43,6 +43,10 @@ public class NSTextGroupScaler : MonoBehaviour
         foreach (KeyValuePair<int, List<NSTextGroup>> groupTypeItem in cachedTextGroups)
         {
             var minFont = GetMinSize(groupTypeItem.Value);
+            if (minFont == float.MaxValue)
+            {
+                continue;
+            }
 
             for (int i = 0; i < groupTypeItem.Value.Count; i++)
             {
