@@ -122,7 +122,7 @@ public class NSUIScrollViewController : IWBaseMonoBehaviour, IBeginDragHandler, 
 
 	protected virtual void LateUpdate ()
 	{
-		if (scrollRect.velocity.sqrMagnitude < centerAccuracy && isCenteringToItem) {
+		if (scrollRect.velocity.sqrMagnitude < centerAccuracy && isCenteringToItem && scrollItems.Count > 0) {
 			isCenteringToItem = false;
 			NSUIScrollItem centerItem = GetItemByScrollCenter ();
 			ScrollToItem (centerItem);
