@@ -44,6 +44,7 @@ public class UIRunGoalViewController : NSUIEntityItemViewController<Order>
 
     public virtual void ShowGoal(Order order, UIOrderProgressViewController orderProgressBar)
     {
+        DOTween.Kill(gameObject, true);
         UpdateView(order);
         gameObject.SetActive(true);
 
