@@ -43,6 +43,10 @@ public class NSTextGroupScaler : MonoBehaviour
         foreach (KeyValuePair<int, List<NSTextGroup>> groupTypeItem in cachedTextGroups)
         {
             var minFont = GetMinSize(groupTypeItem.Value);
+            if (minFont == float.MaxValue)
+            {
+                continue;
+            }
 
             for (int i = 0; i < groupTypeItem.Value.Count; i++)
             {
@@ -56,6 +60,10 @@ public class NSTextGroupScaler : MonoBehaviour
         if (textGroups == null || textGroups.Length <= 0)
         {
             textGroups = GetComponentsInChildren<NSTextGroup>(false);// we get all active childs
+        }
+
+        if (cachedTextGroups.Count <= 0)
+        {
             for (int i = 0; i < textGroups.Length; i++)
             {
                 var groupId = textGroups[i].GroupId;
