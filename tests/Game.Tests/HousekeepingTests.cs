@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -52,23 +51,6 @@ public class HousekeepingTests : PlayedGame
         Player.Execute("click " + Result + "Controls/OkButton");
         Player.Execute("wait 6");
         Assert.True(IsShown("MainPanelWindow"));
-    }
-
-    // What the game logs while the command runs.
-    private static string Logged(string command)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            Player.Execute(command);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
     }
 
     // The fire date of the notification scheduled with that id and text.

@@ -52,6 +52,23 @@ public abstract class PlayedGame : IDisposable
         get { return ProfileService.Current.CurrentCashes[Currency.Coins].Amount; }
     }
 
+    // What the game logs while the command runs.
+    protected static string Logged(string command)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Player.Execute(command);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     // A profile past both tutorials with that many coins, started again: on the map.
     protected static void MapAfterTheTutorial(int coins)
     {
