@@ -572,6 +572,12 @@ public class NSBackendManager
 						onComplete.Invoke(backendResponse);
 					if(OnUserAuthenticated != null)
 						OnUserAuthenticated(backendResponse);
+				}else{
+					var failedResponse = new NSBackendAuthResponse(){Error = new NSBackendError(){Message = "the request failed"}};
+					if(onComplete != null)
+						onComplete.Invoke(failedResponse);
+					if(OnUserAuthenticated != null)
+						OnUserAuthenticated(failedResponse);
 				}
 		});
 		if(LocalUserSettignsService.Instance.Manager == null){
@@ -616,6 +622,13 @@ public class NSBackendManager
 					
 					if(OnDataRecieved != null)
 						OnDataRecieved(backendResponse);
+				}else{
+					var failedResponse = new NSBackendDataResponse(){Error = new NSBackendError(){Message = "the request failed"}};
+					if(onComplete != null)
+						onComplete.Invoke(failedResponse);
+					
+					if(OnDataRecieved != null)
+						OnDataRecieved(failedResponse);
 				}
 		});
 		 

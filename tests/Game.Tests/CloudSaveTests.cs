@@ -172,6 +172,22 @@ public class CloudSaveTests : PlayedGame
         }
     }
 
+    // A sync after the server has gone (pause and resume) fails: the game hears of it as an error.
+    [Fact]
+    public void SyncWithTheServerGoneEndsInAnError()
+    {
+        using (StartTheServer())
+        {
+            StartOn(firstDevice, 300);
+            LogIn();
+        }
+        Player.Execute("wait 10");
+        Player.Execute("pause");
+        Player.Execute("resume");
+        Assert.Contains("error getting data: the request failed", Logged("wait 30"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void DeviceUploadsNothingBeforeItsFirstSync()
     {
