@@ -689,7 +689,7 @@ public class NSBackendManager
 		Debug.Log("GetDivineIntervention: " + fbId);
 		var req = new HTTPRequest(new Uri(serverAddress + "/v1/divineIntervention/get"), HTTPMethods.Post, ( request,  response) => {
 				OnRequestFinished(request, response);
-					if(response == null)
+					if(response == null || !response.IsSuccess)
 						return;
 					JToken jObjHack = JObject.Parse(response.DataAsText);
 					NSBackendDIResponse backendResponse = JsonConvert.DeserializeObject<NSBackendDIResponse>(jObjHack["result"]["message"].ToString());
@@ -717,7 +717,7 @@ public class NSBackendManager
 		Debug.Log("ConsumeDivineIntervention: " + fbId);
 		var req = new HTTPRequest(new Uri(serverAddress + "/v1/divineIntervention/consume"), HTTPMethods.Post, ( request,  response) => {
 				OnRequestFinished(request, response);
-				if(response == null)
+				if(response == null || !response.IsSuccess)
 				{
 					if(onComplete != null)
 						onComplete.Invoke(false);
