@@ -100,7 +100,7 @@ public class IWSound : MonoBehaviour {
 		currentAudioSource.playOnAwake = false;
 		currentAudioSource.loop = isLoop;
 		currentAudioSource.clip = TargetAudioClip;
-		currentAudioSource.volume = MaxVolume * audioManager.GetVolumeByType (SoundType);
+		currentAudioSource.volume = Volume * audioManager.GetVolumeByType (SoundType);
 		currentAudioSource.pitch = 1;
 
 		if (fadeInTime > 0.01f || delay > 0.01f) {
@@ -117,9 +117,9 @@ public class IWSound : MonoBehaviour {
 
 			if (fadeInTime > 0.01f) {
 				currentAudioSource.volume = 0;
-				s.Append (DOTween.To (() => currentAudioSource.volume, x => currentAudioSource.volume = x, MaxVolume * audioManager.GetVolumeByType (SoundType), fadeInTime));
+				s.Append (DOTween.To (() => currentAudioSource.volume, x => currentAudioSource.volume = x, Volume * audioManager.GetVolumeByType (SoundType), fadeInTime));
 			} else {
-				currentAudioSource.volume = MaxVolume * audioManager.GetVolumeByType (SoundType);
+				currentAudioSource.volume = Volume * audioManager.GetVolumeByType (SoundType);
 			}
 			s.AppendInterval (TargetAudioClip.length);
 			if (!isLoop) {
@@ -137,7 +137,7 @@ public class IWSound : MonoBehaviour {
 		if (currentAudioSource == null) {
 			currentAudioSource = CreateNewAudioSource ();
 		}
-		currentAudioSource.volume = MaxVolume * audioManager.GetVolumeByType (SoundType);
+		currentAudioSource.volume = Volume * audioManager.GetVolumeByType (SoundType);
 		currentAudioSource.PlayOneShot (TargetAudioClip);
 	}
 

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // The settings window as the player reaches it from the city (sound and music, the language, the
-// Facebook and Play Games panels) and the log-ins with their one-time coin bonuses.
+// Facebook and Play Games panels), the log-ins with their one-time coin bonuses, and the city's
+// ambient sound.
 public class SettingsAndAccountTests : PlayedGame
 {
     private const string Settings = "UIManager/SettingsWindow/View/";
@@ -139,6 +140,31 @@ public class SettingsAndAccountTests : PlayedGame
         Player.Execute("click " + Settings + "Music/Toggle");
         Assert.Equal(1f, Audio.MusicVolume);
         Assert.Equal(0f, Audio.SoundVolume);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Back on the map (from a run given up), the city's ambient sound fades in to the volume the map's
+    // zoom gave it, not to full volume.
+    [Fact]
+    public void CityAmbientFadesInToTheVolumeTheMapGaveIt()
+    {
+        StartRunAfterTheTutorial(0, 0);
+        IWSound ambient = Audio.GetSoundById("sound.city.ny.ambient");
+        float volume = ambient.Volume;
+        Assert.True(volume < 1f);
+        Player.Execute("wait 2");
+        Player.Execute("click UIManager/GameFieldWindow/Top/PauseButton");
+        Player.Execute("click UIManager/PauseWindow/View/HomeButton");
+        Player.Execute("click UIManager/PopupWindow/View/YesButton");
+
+        float loudest = 0f;
+        for (int frame = 0; frame < 6 * 50; frame++)
+        {
+            Engine.Frame();
+            loudest = Mathf.Max(loudest, ambient.CurrentAudioSource.volume);
+        }
+        Assert.True(IsShown("CityWindow"));
+        Assert.Equal(volume, loudest, 3);
         Assert.Empty(Engine.Exceptions);
     }
 
