@@ -79,7 +79,7 @@ public class NSAssetBundleManager : MonoBehaviour {
 				cachedAssetBundles.Add (bundleName, bundle);
 				var currentAssetsObject = GetAllCachedAssets (bundleName);
 				for (int i = 0; i < currentAssetsObject.Length; i++) {
-					cachedAssets.Add (currentAssetsObject [i].name, currentAssetsObject [i]);
+					cachedAssets [currentAssetsObject [i].name] = currentAssetsObject [i];
 				}
 			}
 		}
