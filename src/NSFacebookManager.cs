@@ -126,6 +126,10 @@ public class NSFacebookManager:INSFacebookManager
 				OnHandleResultEvent = onUserInfoLoaded;
 				FB.API("/me?fields=picture,name,email", HttpMethod.GET, LoadUserInfoHandler);
 			}
+			else if (onUserInfoLoaded != null)
+			{
+				onUserInfoLoaded(new NSFBResult() { Status = NSFBResultStatus.Success });
+			}
 		}
 		
 		protected virtual void LoadUserInfoHandler(IResult result)
