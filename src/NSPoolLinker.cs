@@ -27,7 +27,7 @@ public class NSPoolLinker : MonoBehaviour, IFastPoolItem
 
     protected virtual void Update()
     {
-        if (currentReturnDelay < targetReturnDelay)
+        if (currentReturnDelay <= targetReturnDelay)
         {
             currentReturnDelay += Time.deltaTime;
 
