@@ -46,6 +46,7 @@ public class RRBackendListener : MonoBehaviour
 
     protected virtual void OnDIRecievedHandler(NSBackendDIResponse diResponse)
     {
+        activeDI = diResponse;
         Apply(diResponse);
     }
 
@@ -56,10 +57,11 @@ public class RRBackendListener : MonoBehaviour
             return;
         }
 
-        if (IWUIManager.Instance.GetTopWindow().WindowName != "MainPanelWindow")
+        if (IWUIManager.Instance.GetTopWindow()?.WindowName != "MainPanelWindow")
         {
             return;
         }
+        activeDI = null;
 
         if (diResponse.Value.Count > 0)
         {
