@@ -49,7 +49,7 @@ public class UserStatistic
     {
         if (!stats.ContainsKey(uid))
         {
-            stats.Add(uid, 0);
+            stats.Add(uid, -val);
         }
         else
         {
