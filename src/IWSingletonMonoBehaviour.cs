@@ -24,7 +24,9 @@ where T : IWSingletonMonoBehaviour<T>
 	}
 
 	public void OnDestroy(){
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
 	}
 
 }

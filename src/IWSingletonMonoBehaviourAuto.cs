@@ -27,7 +27,9 @@ where T : IWSingletonMonoBehaviourAuto<T> {
 	}
 
 	public void OnDestroy () {
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
 	}
 
 }
