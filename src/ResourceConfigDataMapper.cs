@@ -56,5 +56,9 @@ public class ResourceConfigDataMapper<T> : IDataMapper<T> {
         StreamWriter w = new StreamWriter(directory + ".txt", false, Encoding.UTF8);
         w.Write(json);
         w.Close();
+
+        if (onComplete != null) {
+            onComplete(null);
+        }
     }
 }
