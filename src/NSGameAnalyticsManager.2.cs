@@ -572,6 +572,12 @@ public class NSBackendManager
 						onComplete.Invoke(backendResponse);
 					if(OnUserAuthenticated != null)
 						OnUserAuthenticated(backendResponse);
+				}else{
+					var failedResponse = new NSBackendAuthResponse(){Error = new NSBackendError(){Message = "the request failed"}};
+					if(onComplete != null)
+						onComplete.Invoke(failedResponse);
+					if(OnUserAuthenticated != null)
+						OnUserAuthenticated(failedResponse);
 				}
 		});
 		if(LocalUserSettignsService.Instance.Manager == null){
@@ -616,6 +622,13 @@ public class NSBackendManager
 					
 					if(OnDataRecieved != null)
 						OnDataRecieved(backendResponse);
+				}else{
+					var failedResponse = new NSBackendDataResponse(){Error = new NSBackendError(){Message = "the request failed"}};
+					if(onComplete != null)
+						onComplete.Invoke(failedResponse);
+					
+					if(OnDataRecieved != null)
+						OnDataRecieved(failedResponse);
 				}
 		});
 		 
@@ -676,7 +689,7 @@ public class NSBackendManager
 		Debug.Log("GetDivineIntervention: " + fbId);
 		var req = new HTTPRequest(new Uri(serverAddress + "/v1/divineIntervention/get"), HTTPMethods.Post, ( request,  response) => {
 				OnRequestFinished(request, response);
-					if(response == null)
+					if(response == null || !response.IsSuccess)
 						return;
 					JToken jObjHack = JObject.Parse(response.DataAsText);
 					NSBackendDIResponse backendResponse = JsonConvert.DeserializeObject<NSBackendDIResponse>(jObjHack["result"]["message"].ToString());
@@ -704,7 +717,7 @@ public class NSBackendManager
 		Debug.Log("ConsumeDivineIntervention: " + fbId);
 		var req = new HTTPRequest(new Uri(serverAddress + "/v1/divineIntervention/consume"), HTTPMethods.Post, ( request,  response) => {
 				OnRequestFinished(request, response);
-				if(response == null)
+				if(response == null || !response.IsSuccess)
 				{
 					if(onComplete != null)
 						onComplete.Invoke(false);
