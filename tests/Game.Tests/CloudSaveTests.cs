@@ -183,8 +183,7 @@ public class CloudSaveTests : PlayedGame
         }
         Player.Execute("wait 10");
         Player.Execute("pause");
-        Player.Execute("resume");
-        Assert.Contains("error getting data: the request failed", Logged("wait 30"));
+        Assert.Contains("error getting data: the request failed", Logged("resume") + Logged("wait 30"));
         Assert.Empty(Engine.Exceptions);
     }
 
