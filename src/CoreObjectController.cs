@@ -70,7 +70,7 @@ public class CoreObjectController : IWBaseMonoBehaviour {
 			Destroy(child.gameObject);
 		}
 
-		Transform instance = (Transform)Instantiate(viewPrefab);
+		Transform instance = Instantiate(viewPrefab);
 		instance.SetParent(viewAnchor);
 		instance.localRotation = Quaternion.identity;
 		instance.localPosition = Vector3.zero;

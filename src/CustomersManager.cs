@@ -15,7 +15,7 @@ public class CustomersManager: DataStorageManager<Customer>
     {
         int index = UnityEngine.Random.Range (0, StorageItems.Count());
 
-        Customer customer = (Customer)(StorageItems.ElementAt (index));
+        Customer customer = StorageItems.ElementAt (index);
 
         return customer.Clone () as Customer;
     }

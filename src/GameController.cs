@@ -181,7 +181,7 @@ public class GameController : MonoBehaviour {
                 IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.ActiveOrders.Add(
                 IWService<OrderService, OrderManager>.Instance.Manager
                     .GenerateNextOrder(IWService<RegionService, RegionManager>.Instance.Manager
-                        .GetStorageItem("storageitem/region/1") as Region));
+                        .GetStorageItem("storageitem/region/1")));
             }
 		}
 

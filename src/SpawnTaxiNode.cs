@@ -30,7 +30,7 @@ public class SpawnTaxiNode : ActionNode {
 
         BonusActivatedEvent bonusActivatedEvent = new BonusActivatedEvent();
 
-        Bonus bonus = IWService<BonusService, IBonusStorageManager>.Instance.Manager.GetBonusItemByType(BonusType.Taxi).BonusConfig as Bonus;
+        Bonus bonus = IWService<BonusService, IBonusStorageManager>.Instance.Manager.GetBonusItemByType(BonusType.Taxi).BonusConfig;
         this.bonusController.CurrentBonus = bonus;
         bonusActivatedEvent.CurrentBonusController = this.bonusController;
 

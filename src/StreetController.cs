@@ -132,7 +132,7 @@ public class StreetController : IWBaseMonoBehaviour
             SeagullController seagullController = IWService<NSPoolService, INSPoolManager>.Instance.Manager.Create<SeagullController>("env.seagull.controller", true);
             List<Vector3[]> pathes = new List<Vector3[]>();
             int pathsCount = 20;
-            for(int i = 0; i < (float)pathsCount; i++)
+            for(int i = 0; i < pathsCount; i++)
             {
                 float randomDirection = Mathf.Sign(UnityEngine.Random.Range(-1f, 1f));
                 float lerpY = UnityEngine.Random.Range(-9f, 9f);
@@ -292,7 +292,7 @@ public class StreetController : IWBaseMonoBehaviour
             else
             {
                 UnitController previousUnitController = CurrentUnitController;
-                IWService<NSPoolService, INSPoolManager>.Instance.Manager.Return((Component)previousUnitController);
+                IWService<NSPoolService, INSPoolManager>.Instance.Manager.Return(previousUnitController);
                 CurrentUnitController = CreateUnit(unitType);
             }
         }

@@ -62,8 +62,8 @@ public class TaxiMoveNode : ActionNode {
             Append(this.coreObjectController.CachedTransform.DOMoveX(-12f, 1f).SetEase(Ease.OutQuad)).
             AppendCallback(() => {
                 BonusDeactivatedEvent bonusDeactivatedEvent = new BonusDeactivatedEvent();
-                Bonus bonus = IWService<BonusService, IBonusStorageManager>.Instance.Manager.GetBonusItemByType(BonusType.Taxi).BonusConfig as Bonus;
-                bonusDeactivatedEvent.CurrentBonusController = IWService<GameSessionService, GameSessionController>.Instance.Manager.GetActiveBonusController(BonusType.Taxi) as BonusController;
+                Bonus bonus = IWService<BonusService, IBonusStorageManager>.Instance.Manager.GetBonusItemByType(BonusType.Taxi).BonusConfig;
+                bonusDeactivatedEvent.CurrentBonusController = IWService<GameSessionService, GameSessionController>.Instance.Manager.GetActiveBonusController(BonusType.Taxi);
                 EventDispatcher.Instance.Raise(bonusDeactivatedEvent);
                 IWService<NSPoolService, INSPoolManager>.Instance.Manager.Return(this.coreObjectController);
             });
