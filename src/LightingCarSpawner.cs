@@ -32,7 +32,7 @@ public class LightingCarSpawner : RoadObjectSpawner
 			var carSpawner = CurrentStreetController.GetSpawnerByType(RoadObjectType.Car) as TrafficSpawner;
 			roadObject.MaxSpeed = carSpawner.GetTargetSpeed() * 2;
 			roadObject.Speed = roadObject.MaxSpeed;
-			roadObject.ObjectType = 1;
+			roadObject.ObjectType = (int)RoadObjectType.Car;
 			roadObject.Acceleration = 10;
 
 			LightingCarController lightingCarController = roadObjectController as LightingCarController;

@@ -24,7 +24,7 @@ public class TrafficSpawner : RoadObjectSpawner
 			RoadObject roadObject = new RoadObject();
 			roadObject.MaxSpeed = GetTargetSpeed();
 			roadObject.Speed = roadObject.MaxSpeed;
-			roadObject.ObjectType = 1;
+			roadObject.ObjectType = (int)RoadObjectType.Car;
 			roadObject.Acceleration = 10;
 
 			carController.Init(currentCar, roadObject);

@@ -121,7 +121,7 @@ public class TrophyPackSpawner : RoadObjectSpawner
 
         roadObject.MaxSpeed = GetTargetSpeed();
 		roadObject.Speed = roadObject.MaxSpeed;
-		roadObject.ObjectType = 2;
+		roadObject.ObjectType = (int)RoadObjectType.Trophy;
 
 		trophyController.Init(trophy, roadObject);
 

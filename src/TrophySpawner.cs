@@ -69,7 +69,7 @@ public class TrophySpawner : RoadObjectSpawner
         
         roadObject.MaxSpeed = GetTargetSpeed();
 		roadObject.Speed = roadObject.MaxSpeed;
-		roadObject.ObjectType = 2;
+		roadObject.ObjectType = (int)RoadObjectType.Trophy;
 
 		trophyController.Init(trophy, roadObject);
 
