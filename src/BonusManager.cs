@@ -78,14 +78,14 @@ public class BonusManager : DataStorageManager<BonusStorageItem>, IBonusStorageM
     {
         var bonusStorageItem = GetBonusItemByType(bonusType);
         var bonusStorageItemContainer = IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.GetStorageItemContainer(bonusStorageItem.Uid);
-        return Mathf.Clamp((int)bonusStorageItemContainer.Amount, 000, int.MaxValue);
+        return Mathf.Clamp((int)bonusStorageItemContainer.Amount, 0, int.MaxValue);
     }
 
     public int GetBonusDuration(BonusType bonusType)
     {
         var bonusStorageItem = GetBonusItemByType(bonusType);
         var bonusStorageItemContainer = IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.GetStorageItemContainer(bonusStorageItem.Uid);
-        return Mathf.Clamp((int)bonusStorageItemContainer.Amount, 000, int.MaxValue) + bonusStorageItem.BonusConfig.DefaultDuration;
+        return Mathf.Clamp((int)bonusStorageItemContainer.Amount, 0, int.MaxValue) + bonusStorageItem.BonusConfig.DefaultDuration;
     }
 
     public int GetBonusMaxDuration(BonusType bonusType)
