@@ -83,7 +83,7 @@ public class TutorialFillUpEnergyNode : BehaviourMachine.ActionNode
         
     }
 
-    protected virtual void OnTouchUpGameFieldEventHandler(TouchUpGameFieldEvent touchDownGameFieldEvent)
+    protected virtual void OnTouchUpGameFieldEventHandler(TouchUpGameFieldEvent touchUpGameFieldEvent)
     {
         streetController.CurrentUnitController.CurrentUnit.Energy -= streetController.CurrentUnitController.CurrentUnit.EnergyDownSpeed * Time.unscaledDeltaTime;
         
