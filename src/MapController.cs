@@ -214,12 +214,12 @@ public class MapController : IWSingletonMonoBehaviour<MapController>
     public virtual void ReplaceOrderOnMap(Order order)
     {
         for (int i = 0; i < regionControllers.Count; i++) {
-            RegionController currentStreet=regionControllers[i];
-            for (int j = 0; j < currentStreet.StageMarkers.Count; j++) {
-                StageMarker currentMarker=currentStreet.StageMarkers[j];
+            RegionController regionController=regionControllers[i];
+            for (int j = 0; j < regionController.StageMarkers.Count; j++) {
+                StageMarker currentMarker=regionController.StageMarkers[j];
                 if (order==currentMarker.CurrentOrder) {
                     currentMarker.CurrentOrder.IsCanceled=true;
-                    currentStreet.ReplaceOrder(currentMarker);
+                    regionController.ReplaceOrder(currentMarker);
                 }
             }
         }
@@ -228,9 +228,9 @@ public class MapController : IWSingletonMonoBehaviour<MapController>
     public virtual RivalMarker GetActiveRivalMarker()
     {
         for (int i = 0; i < regionControllers.Count; i++) {
-            RegionController currentStreet=regionControllers[i];
-            if (currentStreet.RivalMarkers.Count>0) {
-                return currentStreet.RivalMarkers[0];
+            RegionController regionController=regionControllers[i];
+            if (regionController.RivalMarkers.Count>0) {
+                return regionController.RivalMarkers[0];
             }
         }
         return null;

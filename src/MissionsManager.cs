@@ -11,10 +11,10 @@ public class MissionsManager : DataStorageManager<Mission>, IMissionsManager
 	public List<Mission> GetMissionsForClaim()
 	{
 		List<Mission> missionsForClaim = new List<Mission>();
-		foreach (var keyValue in ActiveMissions) 
+		foreach (var mission in ActiveMissions) 
 		{
-			if (keyValue != null && keyValue.IsComplete) {
-				missionsForClaim.Add (keyValue);
+			if (mission != null && mission.IsComplete) {
+				missionsForClaim.Add (mission);
 			}
 		}
 		return missionsForClaim;
@@ -44,10 +44,10 @@ public class MissionsManager : DataStorageManager<Mission>, IMissionsManager
 
 		Mission nextMission = null;
 
-		foreach (var keyValue in this.StorageItems) 
+		foreach (var mission in this.StorageItems) 
 		{
-			if (!ProfileService.Current.MissionsProgress.IsComplete (keyValue) && !ActiveMissions.Contains (keyValue)) {
-				nextMission = keyValue;
+			if (!ProfileService.Current.MissionsProgress.IsComplete (mission) && !ActiveMissions.Contains (mission)) {
+				nextMission = mission;
 				break;
 			}
 		} 
@@ -69,9 +69,9 @@ public class MissionsManager : DataStorageManager<Mission>, IMissionsManager
 
 	public virtual void GenerateMissionsPack(int amount)
 	{
-		foreach (var keyValue in ActiveMissions) 
+		foreach (var mission in ActiveMissions) 
 		{
-			cachedMissionEndEvent.CurrentMission = keyValue;
+			cachedMissionEndEvent.CurrentMission = mission;
 			EventDispatcher.Instance.Raise (cachedMissionEndEvent);
 		}
 
@@ -90,9 +90,9 @@ public class MissionsManager : DataStorageManager<Mission>, IMissionsManager
 
 	public virtual void ClearActiveMissions()
 	{
-		foreach (var keyValue in ActiveMissions) 
+		foreach (var mission in ActiveMissions) 
 		{
-			cachedMissionEndEvent.CurrentMission = keyValue;
+			cachedMissionEndEvent.CurrentMission = mission;
 			EventDispatcher.Instance.Raise (cachedMissionEndEvent);
 		}
 		ActiveMissions.Clear ();
@@ -104,22 +104,22 @@ public class MissionsManager : DataStorageManager<Mission>, IMissionsManager
 		ClearActiveMissions ();
 		
 		if (ActiveMissions.Count < 3) {
-			foreach (var keyValue in StorageItems) {
-				if (!missionsProgress.IsClaimed (keyValue) && !ActiveMissions.Contains (keyValue) && (ActiveMissions.Count < 3)) {
-					keyValue.CurrentPoints = missionsProgress.GetProgress (keyValue.Uid);
-					ActiveMissions.Add (keyValue);
-					cachedMissionStartEvent.CurrentMission = keyValue;
+			foreach (var mission in StorageItems) {
+				if (!missionsProgress.IsClaimed (mission) && !ActiveMissions.Contains (mission) && (ActiveMissions.Count < 3)) {
+					mission.CurrentPoints = missionsProgress.GetProgress (mission.Uid);
+					ActiveMissions.Add (mission);
+					cachedMissionStartEvent.CurrentMission = mission;
 					EventDispatcher.Instance.Raise (cachedMissionStartEvent);
-				} else if (!missionsProgress.IsComplete (keyValue) && !ActiveMissions.Contains (keyValue) && (ActiveMissions.Count < 3)) {
-					keyValue.CurrentPoints = missionsProgress.GetProgress (keyValue.Uid);
-					ActiveMissions.Add (keyValue);
-					cachedMissionStartEvent.CurrentMission = keyValue;
+				} else if (!missionsProgress.IsComplete (mission) && !ActiveMissions.Contains (mission) && (ActiveMissions.Count < 3)) {
+					mission.CurrentPoints = missionsProgress.GetProgress (mission.Uid);
+					ActiveMissions.Add (mission);
+					cachedMissionStartEvent.CurrentMission = mission;
 					EventDispatcher.Instance.Raise (cachedMissionStartEvent);
 				}
 
-				if (missionsProgress.IsComplete (keyValue) && IWService<NSSocialService, NSSocialManager>.Instance.Manager.IsAuthenticated &&
-					IWService<ConfigService, RRConfig>.Instance.Manager.AndroidAchivementUids.ContainsKey (keyValue.Uid)) {
-					Social.ReportProgress (IWService<ConfigService, RRConfig>.Instance.Manager.AndroidAchivementUids [keyValue.Uid], 100.0, (bool state) => {
+				if (missionsProgress.IsComplete (mission) && IWService<NSSocialService, NSSocialManager>.Instance.Manager.IsAuthenticated &&
+					IWService<ConfigService, RRConfig>.Instance.Manager.AndroidAchivementUids.ContainsKey (mission.Uid)) {
+					Social.ReportProgress (IWService<ConfigService, RRConfig>.Instance.Manager.AndroidAchivementUids [mission.Uid], 100.0, (bool state) => {
 						Debug.Log ("[Social] progress reported");
 					});
 				}

@@ -25,9 +25,9 @@ public class RivalsManager : DataStorageManager<Rival>
 	public virtual Rival GetNextRival()
 	{
 		Rival nextRival = null;
-		foreach (var keyValue in StorageItems) {
-			if (!ProfileService.Current.RivalsProgress.KickedAwayRegions.Contains (keyValue.SpawnAtRegion) && nextRival == null) {
-				nextRival = keyValue;
+		foreach (var rival in StorageItems) {
+			if (!ProfileService.Current.RivalsProgress.KickedAwayRegions.Contains (rival.SpawnAtRegion) && nextRival == null) {
+				nextRival = rival;
 			}
 		}
 		return nextRival;
