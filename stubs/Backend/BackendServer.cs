@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the cloud-save and support backend that NSBackendManager calls over
-// BestHTTP (src/NSGameAnalyticsManager.2.cs). A plain HTTP server on loopback that answers the four
+// BestHTTP (src/NSBackendManager.cs). A plain HTTP server on loopback that answers the four
 // calls the game makes, from what it has been sent, in the JSON shapes the NSBackend* classes read.
 // Every answer is {"result": {"code": 0, "message": ...}, "error": null}.
 //   POST /v1/user/createOrUpdate        signs the user in (UserId, InstallId, ...): message {AccessToken, Status}
