@@ -57,20 +57,20 @@ public class ProfileManager : IProfileManager
     #region private methods
     public UserProfile GetDefaultProfile()
     {
-        var coinsUsp = IWService<ConsumableItemsService, IConsumableItemsManager>.Instance.Manager.GetItemByType(ConsumableItemType.Medkit);
-        var bearUsp = IWService<UnitsService, IUnitsStorageManager>.Instance.Manager.GetUnitsItemByType(UnitType.Raccoon);
+        var medkitUsp = IWService<ConsumableItemsService, IConsumableItemsManager>.Instance.Manager.GetItemByType(ConsumableItemType.Medkit);
+        var raccoonUsp = IWService<UnitsService, IUnitsStorageManager>.Instance.Manager.GetUnitsItemByType(UnitType.Raccoon);
         var regionUsp = IWService<RegionService, RegionManager>.Instance.Manager.GetStorageItem("storageitem/region/1");
-        var coins = new StorageItemContainer
+        var medkits = new StorageItemContainer
         {
             Amount = 5,
-            Uid = coinsUsp.Uid
+            Uid = medkitUsp.Uid
         };
 
-        var bear = new StorageItemContainer
+        var raccoon = new StorageItemContainer
         {
             Capacity = 1,
             Amount = 1,
-            Uid = bearUsp.Uid
+            Uid = raccoonUsp.Uid
         };
         var region = new StorageItemContainer
         {
@@ -91,8 +91,8 @@ public class ProfileManager : IProfileManager
             },
             PurchasedStorageItems = new Dictionary<string, StorageItemContainer>
             {
-                { bear.Uid, bear },
-                { coins.Uid, coins },
+                { raccoon.Uid, raccoon },
+                { medkits.Uid, medkits },
                 { region.Uid, region }
             }
         };
