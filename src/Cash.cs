@@ -27,10 +27,10 @@ public class Cash : ISerializable
     {
         try
         {
-            Amount = (ObscuredInt)(int)info.GetValue(AmountKey, typeof(int));
-            SpentAmount = (ObscuredInt)(int)info.GetValue(SpentAmountKey, typeof(int));
-            BoughtAmount = (ObscuredInt)(int)info.GetValue(BoughtAmountKey, typeof(int));
-            EarnedAmount = (ObscuredInt)(int)info.GetValue(EarnedAmountKey, typeof(int));
+            Amount = (int)info.GetValue(AmountKey, typeof(int));
+            SpentAmount = (int)info.GetValue(SpentAmountKey, typeof(int));
+            BoughtAmount = (int)info.GetValue(BoughtAmountKey, typeof(int));
+            EarnedAmount = (int)info.GetValue(EarnedAmountKey, typeof(int));
             Currency = (Currency)(int)info.GetValue(CurrencyKey, typeof (Currency));
         }
         catch (SerializationException)

@@ -87,7 +87,7 @@ public class ProfileManager : IProfileManager
             SelectedUnit = UnitType.Raccoon,
             CurrentPlayerLevel = new PlayerLevel { CurrentLevel = 1 },
             CurrentCashes = new Dictionary<Currency, Cash> {
-                { Currency.Coins, new Cash { Currency = Currency.Coins, Amount = (ObscuredInt) 0 } },
+                { Currency.Coins, new Cash { Currency = Currency.Coins, Amount = 0 } },
             },
             PurchasedStorageItems = new Dictionary<string, StorageItemContainer>
             {
