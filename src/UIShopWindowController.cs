@@ -41,7 +41,7 @@ public class UIShopWindowController : UIMainPanelController
         {
             "storageitem/bonus/Taxi"
         }));
-        currentModel.CurrentСonsumableStorageItems = IWService<ConsumableItemsService, IConsumableItemsManager>.Instance
+        currentModel.CurrentConsumableStorageItems = IWService<ConsumableItemsService, IConsumableItemsManager>.Instance
                                                                                                                .Manager
                                                                                                                .GetAllConsumableStorageItems()
                                                                                                                .Where(x => x.ItemType == ConsumableItemType.First || x.ItemType == ConsumableItemType.Medkit)

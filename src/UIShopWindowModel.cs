@@ -48,7 +48,7 @@ public class UIShopWindowModel : UIMainPanelModel
         set;
     }
 
-    public List<ConsumableStorageItem> CurrentСonsumableStorageItems
+    public List<ConsumableStorageItem> CurrentConsumableStorageItems
     {
         get;
         set;

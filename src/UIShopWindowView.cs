@@ -42,9 +42,9 @@ public class UIShopWindowView : UIMainPanelView
             bonusItemsContainer.CreateItems(currentModel.CurrentBonusStorageItems);
         }
 
-        if (currentModel.CurrentСonsumableStorageItems != null)
+        if (currentModel.CurrentConsumableStorageItems != null)
         {
-            consumableItemsContainer.CreateItems(currentModel.CurrentСonsumableStorageItems);
+            consumableItemsContainer.CreateItems(currentModel.CurrentConsumableStorageItems);
         }
 
         if (currentModel.CurrentCashStorageItems != null)
@@ -77,7 +77,7 @@ public class UIShopWindowView : UIMainPanelView
         switch (currentModel.SelectedShopTabIndex)
         {
             case ShopTabType.Items:
-                consumableItemsContainer.UpdateItems(currentModel.CurrentСonsumableStorageItems);
+                consumableItemsContainer.UpdateItems(currentModel.CurrentConsumableStorageItems);
                 break;
 
             case ShopTabType.Upgrades:
