@@ -8,8 +8,8 @@ public class UISpinnerWindowController : IWWindowController
 
     public override IWWindowModel CreateModel()
     {
-        var uiIwLoadingWindowModel = new UISpinnerWindowModel();
-        return uiIwLoadingWindowModel;
+        var uiSpinnerWindowModel = new UISpinnerWindowModel();
+        return uiSpinnerWindowModel;
     }
 
     public override void UpdateWindow(IWUIWindow window)
