@@ -12,8 +12,7 @@ public class UIUnitViewCenterUpdate : NSUIItemsCenterScale
 		base.LateUpdate ();
 
 		float lightScaleFactor = Mathf.Lerp (0.5f, 0f, Mathf.Abs (CachedTransform.position.x * 0.5f));
-		float v = lightScaleFactor;
-		lightImage.color = new Color (lightImage.color.r, lightImage.color.g, lightImage.color.b, v);
+		lightImage.color = new Color (lightImage.color.r, lightImage.color.g, lightImage.color.b, lightScaleFactor);
 	}
 
 }
