@@ -40,17 +40,17 @@ public class UIBonusItemViewController : NSUIEntityItemViewController<BonusStora
         var currentBonusDuration = IWService<BonusService, IBonusStorageManager>.Instance.Manager.GetBonusDuration(entity.BonusConfig.BonusType);
         var maxbonusDuration = IWService<BonusService, IBonusStorageManager>.Instance.Manager.GetBonusMaxDuration(entity.BonusConfig.BonusType);
 
-        upgradeProgressBar.UpdateView(5, (int)storageContainer.Amount,
+        upgradeProgressBar.UpdateView(5, storageContainer.Amount,
                       string.Format(IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("title.upgrade.progressbar", "+{0} streets"), currentBonusDuration));
 
         var bonusShopItems = IWService<ShopService, ShopManager>.Instance.Manager.GetShopItemsByPurchaseableItem(entity);
 
-        if (bonusShopItems.Count > (int)storageContainer.Amount)
+        if (bonusShopItems.Count > storageContainer.Amount)
         {
             purchaseButtonViewController.gameObject.SetActive(true);
             maxUpgradeView.gameObject.SetActive(false);
 
-            var targetShopItem = bonusShopItems.OrderBy(x => x.Uid).ToList()[(int)storageContainer.Amount];
+            var targetShopItem = bonusShopItems.OrderBy(x => x.Uid).ToList()[storageContainer.Amount];
             purchaseButtonViewController.UpdateView(targetShopItem, string.Format("+" + IWService<LocalizationService, ILocalizationManager>.Instance.Manager.GetTextByUid("title.upgrade.button", "no text"), 1),
             _ =>
             {
@@ -74,7 +74,7 @@ public class UIBonusItemViewController : NSUIEntityItemViewController<BonusStora
     {
         var storageContainer = IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.GetStorageItemContainer(CurrentEntity.Uid);
         var bonusShopItems = IWService<ShopService, ShopManager>.Instance.Manager.GetShopItemsByPurchaseableItem(CurrentEntity);
-        var targetShopItem = bonusShopItems.OrderBy(x => x.Uid).ToList()[(int)storageContainer.Amount];
+        var targetShopItem = bonusShopItems.OrderBy(x => x.Uid).ToList()[storageContainer.Amount];
 
         OnUpgradeConfirmed(targetShopItem);
     }

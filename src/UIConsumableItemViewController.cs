@@ -83,7 +83,7 @@ public class UIConsumableItemViewController : NSUIEntityItemViewController<Consu
         if (itemViewControllter != null)
         {
             flyItemsViewController.FlyTo(itemViewControllter.CachedTransform.position, iconImage.transform.position, iconImage.sprite,
-                            (int)purchasedItemEvent.TargetShopItem.Amount, false); 
+                            purchasedItemEvent.TargetShopItem.Amount, false); 
         }
         UpdateView(CurrentEntity);
     }

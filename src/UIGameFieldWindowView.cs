@@ -107,7 +107,7 @@ public class UIGameFieldWindowView : IWUIWindowView {
         healthProgressBar.SetProgress (1f, 0f);
         countdownViewController.gameObject.SetActive (false);
         ouchViewController.gameObject.SetActive (false);
-        runGoalViewController.InitView ((Order)null);
+        runGoalViewController.InitView (null);
     }
 
     public override void OnModelCreated(IWWindowModel model){

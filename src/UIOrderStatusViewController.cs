@@ -339,7 +339,7 @@ public class UIOrderStatusViewController : NSUIEntityItemViewController<Order>
 
 	private void ApplyOrderResult()
 	{
-		startUserCoins = (int)IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.CurrentCashes[Currency.Coins].Amount;
+		startUserCoins = IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.CurrentCashes[Currency.Coins].Amount;
 		startUserExp = ProfileService.Current.CurrentPlayerLevel.CurrentExp;
 		coinsReward = IWService<OrderService, OrderManager>.Instance.Manager.GetResultRewardAmount(CurrentEntity);
 		tipsReward = CurrentEntity.GetTargetTips();

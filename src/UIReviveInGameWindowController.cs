@@ -124,7 +124,7 @@ public class UIReviveInGameWindowController : IWWindowController
         else
         {
             gameSessionController.ActiveSession.RevivesAmount++;
-            IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.RemoveStorageItem(medkit.Uid, (ObscuredInt)reviveCost);
+            IWService<ProfileService, IProfileManager>.Instance.Manager.Profile.RemoveStorageItem(medkit.Uid, reviveCost);
 
             OnReviveSuccess();
 
