@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Power-ups on the street (J13): the street's bonus spawner drops one, the running hero picks it up,
+// Power-ups on the street: the street's bonus spawner drops one, the running hero picks it up,
 // it lasts its streets; then the rules the spawner and the duration rest on.
 public class BonusTests : PlayedGame, IDisposable
 {

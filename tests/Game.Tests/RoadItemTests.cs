@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Things on the road during a delivery run: a pepper taken on the street (J12), the taxi that skips
-// streets (J14) and the police car with its warning (J10).
+// Things on the road during a delivery run: a pepper taken on the street, the taxi that skips
+// streets and the police car with its warning.
 public class RoadItemTests : PlayedGame
 {
     private const string Pepper = "storageitem/consumable/Pepper";
