@@ -124,7 +124,7 @@ public class OrderTests : PlayedGame
         Player.Execute("click " + Alert + "HireButton");
         Player.Execute("wait 1");
         Assert.False(IsShown("OrderAlertWindow"));
-        Assert.Equal(200, (int)ProfileService.Current.CurrentCashes[Currency.Coins].Amount);
+        Assert.Equal(200, Coins);
         Assert.Equal(1, (int)ProfileService.Current.GetStorageItemContainer("storageitem/units/Vegan").Amount);
         Assert.Equal(UnitType.Vegan, ProfileService.Current.SelectedUnit);
 
@@ -143,7 +143,7 @@ public class OrderTests : PlayedGame
         Player.Execute("click " + Alert + "HireButton");
         Assert.True(IsShown("PopupWindow"));
         Assert.Equal("NOT ENOUGH COINS", Text("UIManager/PopupWindow/View/TitleLabel"));
-        Assert.Equal(299, (int)ProfileService.Current.CurrentCashes[Currency.Coins].Amount);
+        Assert.Equal(299, Coins);
         Assert.False(UnitsService.Instance.Manager.IsInTeam(UnitsService.Instance.Manager.GetUnitWithItemSkill(OrderItemType.Salad)));
         Assert.Equal(UnitType.Raccoon, ProfileService.Current.SelectedUnit);
 

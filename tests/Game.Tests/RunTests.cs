@@ -47,7 +47,7 @@ public class RunTests : PlayedGame
         Assert.Equal(trophy.Amount.ToString(), Text("UIManager/GameFieldWindow/Top/Coins/CoinsLabel"));
 
         DeliverTheLastStreet();
-        Assert.Equal(35 + trophy.Amount, (int)ProfileService.Current.CurrentCashes[Currency.Coins].Amount);
+        Assert.Equal(35 + trophy.Amount, Coins);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -62,8 +62,8 @@ public class RunTests : PlayedGame
 
         Player.Execute("click " + Result + "OrderStatus/View/Claim/ClaimButton");
         Player.Execute("wait 8");
-        Assert.Equal(35 + reward + order.GetTargetTips(), (int)ProfileService.Current.CurrentCashes[Currency.Coins].Amount);
-        Assert.Equal(order.GetTargetExp(), (int)ProfileService.Current.CurrentPlayerLevel.CurrentExp);
+        Assert.Equal(35 + reward + order.GetTargetTips(), Coins);
+        Assert.Equal(order.GetTargetExp(), ProfileService.Current.CurrentPlayerLevel.CurrentExp);
         Assert.Equal((35 + reward + order.GetTargetTips()).ToString(), Text(Result + "Top/CashPanel/CoinsPanelSubWindow(Clone)/AmountLabel"));
         Assert.Null(IWUIManager.Instance.GetShowedWindowByName("LevelUpWindow"));
         Assert.Empty(Engine.Exceptions);
@@ -80,7 +80,7 @@ public class RunTests : PlayedGame
 
         Assert.NotNull(IWUIManager.Instance.GetShowedWindowByName("LevelUpWindow"));
         Assert.Equal(2, ProfileService.Current.CurrentPlayerLevel.CurrentLevel);
-        Assert.Equal(reward + 100, (int)ProfileService.Current.CurrentCashes[Currency.Coins].Amount);
+        Assert.Equal(reward + 100, Coins);
         UnitStorageItem unlocked = UnitsService.Instance.Manager.GetUnitUnlockedAtLevel(2);
         Assert.Equal(UnitType.Vegan, unlocked.CurrentUnitType);
         Assert.Equal(LocalizationService.Instance.Manager.GetTextByUid("title." + unlocked.Uid, "no text"), Text("UIManager/LevelUpWindow/View/Unlock/HeroNameLabel"));
