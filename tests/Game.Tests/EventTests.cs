@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class ConfigAndEventTests
+public class EventTests
 {
-    public ConfigAndEventTests()
+    public EventTests()
     {
         Engine.Reset();
     }
