@@ -425,7 +425,7 @@ namespace UnityEngine
             var go = obj as GameObject;
             if (go != null)
             {
-                List<GameObject> tree = ActiveSubtreeAll(go);
+                List<GameObject> tree = WholeSubtree(go);
                 foreach (GameObject node in tree)
                 {
                     foreach (MonoBehaviour b in node.components.OfType<MonoBehaviour>().ToList())
@@ -460,7 +460,7 @@ namespace UnityEngine
             obj.isDestroyed = true;
         }
 
-        private static List<GameObject> ActiveSubtreeAll(GameObject go)
+        private static List<GameObject> WholeSubtree(GameObject go)
         {
             var result = new List<GameObject> { go };
             for (int i = 0; i < result.Count; i++)
