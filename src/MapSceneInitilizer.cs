@@ -148,7 +148,7 @@ public class MapSceneInitilizer : MonoBehaviour
             }
             else
             {
-                IWService<NSSupersonicService, NSSupersonicManager>.Instance.Manager.CurrentInterstitialDelay = 4;
+                IWService<NSSupersonicService, NSSupersonicManager>.Instance.Manager.CurrentInterstitialDelay = NSSupersonicManager.InterstitialDelay;
                 IWService<NSSupersonicService, NSSupersonicManager>.Instance.Manager.ShowInterstitial();
             }
         }
